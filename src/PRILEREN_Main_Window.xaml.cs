@@ -94,10 +94,10 @@ namespace PRILEREN
             {
                 PRILEREN_DeviceFlow_UserControl prileren_df = new PRILEREN_DeviceFlow_UserControl((byte)(i + 1),this);
                 // The values must follow the column order defined above, one per column, 35 in
-                // all. Each slot starts hidden ("Collapsed"), offline, selected, and not in demo
-                // mode, and owns its own flow control.
+                // all. Each slot starts hidden ("Collapsed"), offline, not selected, and not in
+                // demo mode, and owns its own flow control.
                 dtDevicesList.Rows.Add(new object[] {
-                     (i + 1).ToString(),"", "", "", "", "", "", "0", "0", "0", "0","#131313","#131313","#131313","#131313", "0", "0", "0", "0", "#131313","#131313","#131313","#131313", "0","#e2e2e2","Normal","#e2e2e2",false,"0",true,false,"#353535", prileren_df,"Collapsed",false,false});
+                     (i + 1).ToString(),"", "", "", "", "", "0", "0", "0", "0","#131313","#131313","#131313","#131313", "0", "0", "0", "0", "#131313","#131313","#131313","#131313", "0","#e2e2e2","Normal","#e2e2e2",false,"0",true,false,"#353535", prileren_df,"Collapsed",false,false});
 
                 // ID buttons start hidden and appear only when a device is added, found, or faked
                 // in demo mode.

@@ -6,11 +6,8 @@ using PRILEREN.PublicFunction;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
 using PRILEREN.DLL_DspFlow;
-using PRILEREN.ParaWindowsUpdate;
 using PRILEREN.ParaWindows;
-using PRILEREN.ParaWindowsUpdate.PRILEREN_DeviceFlow_Xover_Update;
 using PRILEREN.DLL_Common;
-using PRILEREN.ParaWindowsUpdate.PRILEREN_DeviceFlow_PEQ_Update;
 using PRILEREN.ParaWindowsOrder;
 using PRILEREN.ParaUserControl;
 

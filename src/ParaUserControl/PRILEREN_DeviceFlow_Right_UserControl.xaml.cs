@@ -2,15 +2,11 @@ using PRILEREN.DLL_Common;
 using PRILEREN.DLL_DspFlow;
 using PRILEREN.ParaUserControlOrder;
 using PRILEREN.ParaWindows;
-using PRILEREN.Protocol;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using PRILEREN.DLL_DspDataParsingFun;
-using PRILEREN.DLL_GeneralParsingFun;
-using PRILEREN.ParaControl;
 namespace PRILEREN.ParaUserControl
 {
     /// <summary>

@@ -79,7 +79,7 @@ namespace PRILEREN.ParaUserControl
             // The curve is redrawn after the bypass flag is stored, so the stroke and the lines
             // reflect the new state.
             paraentXoverInterface.OneXOCurveUserControl.SetPathStroke(Convert.ToInt32(Tag));
-            paraentXoverInterface.OneXOCurveUserControl.SetGraphAllLine();
+            paraentXoverInterface.OneXOCurveUserControl.SetGraphAllLine(-1);
         }
         /// <summary>
         /// Same flow as the whole-channel bypass, but it touches only the high-pass bypass flag and
@@ -107,7 +107,7 @@ namespace PRILEREN.ParaUserControl
                 }
             }
             paraentXoverInterface.OneXOCurveUserControl.SetPathStroke(Convert.ToInt32(Tag));
-            paraentXoverInterface.OneXOCurveUserControl.SetGraphAllLine();
+            paraentXoverInterface.OneXOCurveUserControl.SetGraphAllLine(-1);
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace PRILEREN.ParaUserControl
                 }
             }
             paraentXoverInterface.OneXOCurveUserControl.SetPathStroke(Convert.ToInt32(Tag));
-            paraentXoverInterface.OneXOCurveUserControl.SetGraphAllLine();
+            paraentXoverInterface.OneXOCurveUserControl.SetGraphAllLine(-1);
         }
         #endregion
 

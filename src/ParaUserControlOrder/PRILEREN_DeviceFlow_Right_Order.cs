@@ -300,8 +300,8 @@ namespace PRILEREN.ParaUserControlOrder
 
                         // Only Bypass is changed here. The rest of the filter settings in
                         // output_hpf and output_lpf stay as they were.
-                        device1.deviceAllInfor.DSPParameter.output_hpf[chNum].Bypass = (ushort)data.HPF_Bypass;
-                        device1.deviceAllInfor.DSPParameter.output_lpf[chNum].Bypass = (ushort)data.LPF_Bypass;
+                        device1.deviceAllInfor.DSPParameter.output_hpf[chNum].Bypass = (byte)data.HPF_Bypass;
+                        device1.deviceAllInfor.DSPParameter.output_lpf[chNum].Bypass = (byte)data.LPF_Bypass;
                     }
                 }
             }
@@ -309,8 +309,8 @@ namespace PRILEREN.ParaUserControlOrder
             // oneDeviceFlow gets the same three updates as each selected device.
             oneDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_XOBypass.XOBypass[chNum] = data;
 
-            oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum].Bypass = (ushort)data.HPF_Bypass;
-            oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum].Bypass = (ushort)data.LPF_Bypass;
+            oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum].Bypass = (byte)data.HPF_Bypass;
+            oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum].Bypass = (byte)data.LPF_Bypass;
 
 
             // Only SoundParaConfig is sent. The DSP Bypass copies above change nothing on the unit

@@ -1,5 +1,3 @@
-using PRILEREN.ParaHelper;
-using PRILEREN.ParaModel;
 using PRILEREN.ParaUserControl;
 using System;
 using System.Collections.Generic;

@@ -11,8 +11,6 @@ using System.Windows.Media;
 using PRILEREN.ParaUserControl;
 using PRILEREN.ParaWindowsOrder;
 using PRILEREN.DLL_Common;
-using PRILEREN_LoginInterface;
-using PRILEREN.ParaPublicFun;
 
 namespace PRILEREN.ParaWindows
 {
