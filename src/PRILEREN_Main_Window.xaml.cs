@@ -706,7 +706,9 @@ namespace PRILEREN
                             if (dtDevicesList.Rows[i]["Collapsed"].Equals("Visible"))
                             {
                                 PRILEREN_DeviceFlow_UserControl iTem = (PRILEREN_DeviceFlow_UserControl)dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                                for (int j = 0; j < iTem.wondowList.Count; j++)
+                                // Each window's Closed handler removes it from wondowList, so
+                                // the list is walked from its end.
+                                for (int j = iTem.wondowList.Count - 1; j >= 0; j--)
                                 {
                                     iTem.wondowList[j].CloseWindows();
                                 }
@@ -790,7 +792,7 @@ namespace PRILEREN
 
         /// <summary>
         /// Copy and Paste act on the focused parameter button in the shown flow view. Those buttons
-        /// start at child index 11 of PRILEREN_DeviceFlow_Right_Grid.
+        /// are children 0 to 27 of PRILEREN_DeviceFlow_Right_Grid.
         /// </summary>
         private void MenuItemCopyPaste_Click(object sender, RoutedEventArgs e)
         {
@@ -801,7 +803,7 @@ namespace PRILEREN
                     if (CopyAndPasteItem.Tag.ToString().Equals("1"))
                     {
                         PRILEREN_DeviceFlow_UserControl dfUser = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Device_Grid.Children[0];
-                        for (int i = 11; i < dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children.Count; i++)
+                        for (int i = 0; i < dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children.Count; i++)
                         {
                             Button button = (Button)dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children[i];
                             if (button.IsFocused)
@@ -819,7 +821,7 @@ namespace PRILEREN
                         PRILEREN_DeviceFlow_UserControl dfUser = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Device_Grid.Children[0];
                         if (!dfUser.deviceAllInfor.SystemInfo_Storage.SystemSetting.Lock.Equals(1))
                         {
-                            for (int i = 11; i < dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children.Count; i++)
+                            for (int i = 0; i < dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children.Count; i++)
                             {
                                 Button button = (Button)dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children[i];
                                 if (button.IsFocused)
@@ -999,7 +1001,7 @@ namespace PRILEREN
                     if (CopyParName.Tag.ToString().Equals("1"))
                     {
                         PRILEREN_DeviceFlow_UserControl dfUser = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Device_Grid.Children[0];
-                        for (int i = 11; i < dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children.Count; i++)
+                        for (int i = 0; i < dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children.Count; i++)
                         {
                             Button childButton = (Button)dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children[i];
                             if (childButton.IsFocused)
@@ -1017,7 +1019,7 @@ namespace PRILEREN
                         PRILEREN_DeviceFlow_UserControl dfUser = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Device_Grid.Children[0];
                         if (!dfUser.deviceAllInfor.SystemInfo_Storage.SystemSetting.Lock.Equals(1))
                         {
-                            for (int i = 11; i < dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children.Count; i++)
+                            for (int i = 0; i < dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children.Count; i++)
                             {
                                 Button childButton = (Button)dfUser.PRILEREN_DeviceFlow_Right.PRILEREN_DeviceFlow_Right_Grid.Children[i];
                                 if (childButton.IsFocused)
@@ -1436,7 +1438,7 @@ namespace PRILEREN
                             PRILEREN_DeviceFlow_UserControl user = ((PRILEREN_DeviceFlow_UserControl)dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"]);
                             if (!user.deviceAllInfor.SystemInfo_Storage.SystemSetting.Lock.Equals(1))
                             {
-                                sendFun.EnqueueTask(PRILEREN_DeviceList_Order.Set_Output_Mute(this, user.addr, PRILEREN_DeviceFlow_UserControl.select, Convert.ToByte(button.IsChecked), (PRILEREN_DeviceFlow_UserControl)dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"]));
+                                sendFun.EnqueueTask(PRILEREN_DeviceList_Order.Set_Output_Mute(this, (byte)(i + 1), PRILEREN_DeviceFlow_UserControl.select, Convert.ToByte(button.IsChecked), (PRILEREN_DeviceFlow_UserControl)dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"]));
                             }
                         }
                     }
@@ -1449,7 +1451,7 @@ namespace PRILEREN
                             PRILEREN_DeviceFlow_UserControl user = ((PRILEREN_DeviceFlow_UserControl)dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"]);
                             if (!user.deviceAllInfor.SystemInfo_Storage.SystemSetting.Lock.Equals(1))
                             {
-                                sendFun.EnqueueTask(PRILEREN_DeviceList_Order.Set_DevicePowerSwitch(user.addr, PRILEREN_DeviceFlow_UserControl.select, Convert.ToByte(button.IsChecked)));
+                                sendFun.EnqueueTask(PRILEREN_DeviceList_Order.Set_DevicePowerSwitch((byte)(i + 1), PRILEREN_DeviceFlow_UserControl.select, Convert.ToByte(button.IsChecked)));
                             }
                         }
                     }
