@@ -17,7 +17,7 @@ namespace PRILEREN.DLL_DspFlow
         /// Setters do not mask the incoming value, so pass only values that fit the field.
         /// </summary>
         public byte Type_Method { get { return (byte)(Type_All & 0x07); } set { Type_All = (byte)((Type_All & 0xF8) | value); } }
-        public byte Response { get { return (byte)((Type_All & 0x1F) >> 3); } set { Type_All = (byte)((Type_All & 0xEF) | (value << 3)); } }
+        public byte Response { get { return (byte)((Type_All & 0x1F) >> 3); } set { Type_All = (byte)((Type_All & 0xE7) | (value << 3)); } }
         public byte Type_Reserve { get { return (byte)((Type_All & 0x3F) >> 5); } set { Type_All = (byte)((Type_All & 0xDF) | (value << 5)); } }
         public byte MuteFlag { get { return (byte)((Type_All & 0x7F) >> 6); } set { Type_All = (byte)((Type_All & 0xBF) | (value << 6)); } }
         public byte Bypass { get { return (byte)((Type_All & 0xFF) >> 7); } set { Type_All = (byte)((Type_All & 0x7F) | (value << 7)); } }
