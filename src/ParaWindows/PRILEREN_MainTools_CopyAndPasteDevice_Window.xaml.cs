@@ -89,7 +89,7 @@ namespace PRILEREN.ParaWindows
             if (!destinationDevice.deviceAllInfor.SystemInfo_Storage.SystemSetting.Lock.Equals((ushort)1))
             {
                 
-                PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Paster_Device(this,destinationDevice.addr,PRILEREN_DeviceFlow_UserControl.select, sourceDevice.addr));
+                PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Paster_Device(this,(byte)destination,PRILEREN_DeviceFlow_UserControl.select, (byte)source));
                 // The flag is reset before the timer thread starts, so a new paste cannot inherit
                 // a cleared flag from an earlier one.
                 IsOutTime = true;

@@ -391,17 +391,18 @@ namespace PRILEREN.ParaWindows
                     int indexSourcePerset = Convert.ToInt32(PRILEREN_MainTools_CopyAndPastePreset_CboSourcePresetID.SelectedValue.ToString().Substring(0, PRILEREN_MainTools_CopyAndPastePreset_CboSourcePresetID.SelectedValue.ToString().IndexOf(' ')));
                     int indexDestPerset = Convert.ToInt32(PRILEREN_MainTools_CopyAndPastePreset_CboDestinationPresetID.SelectedValue.ToString().Substring(0, PRILEREN_MainTools_CopyAndPastePreset_CboDestinationPresetID.SelectedValue.ToString().IndexOf(' ')));
 
-                    // Destination slot is passed 0-based and source slot 1-based; slot 1 to slot 4
-                    // sends 3 and 1.
-                    SendList.Add(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Paster_Preset(this, deviceSourcDestControl.addr, PRILEREN_DeviceFlow_UserControl.select, deviceSourcFlowControl.addr, indexDestPerset - 1, indexSourcePerset));
+                    // Both slots are passed 0-based; slot 1 to slot 4 sends 3 and 0.
+                    SendList.Add(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Paster_Preset(this, (byte)indexDevcieDest, PRILEREN_DeviceFlow_UserControl.select, (byte)indexDevcieSource, indexDestPerset - 1, indexSourcePerset - 1));
                 }
                 else
                 {
-                    // All-presets mode sends one command per listed valid preset, passing the list
-                    // position i for both slots, not the preset number.
+                    // All-presets mode sends one command per listed valid preset, to the same slot
+                    // on the destination; the slot number is parsed from the item text.
                     for (int i = 0; i < PRILEREN_MainTools_CopyAndPastePreset_CboSourcePresetID.Items.Count; i++)
                     {
-                        SendList.Add(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Paster_Preset(this, deviceSourcDestControl.addr, PRILEREN_DeviceFlow_UserControl.select, deviceSourcFlowControl.addr, i, i));
+                        string item = PRILEREN_MainTools_CopyAndPastePreset_CboSourcePresetID.Items[i].ToString();
+                        int slot = Convert.ToInt32(item.Substring(0, item.IndexOf(' '))) - 1;
+                        SendList.Add(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Paster_Preset(this, (byte)indexDevcieDest, PRILEREN_DeviceFlow_UserControl.select, (byte)indexDevcieSource, slot, slot));
 
                     }
                 }

@@ -138,7 +138,7 @@ namespace PRILEREN.ParaWindows
                         // The password text is converted to bytes before being placed in the
                         // request.
                         byte[] BufferPassWord = PublicFuntion_Common.StrToHex2Bytes(PRILEREN_MainTools_Factory_Password.Password);
-                        PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_FactoryDefault_Order.Set_TimeLimited_LimitedTimeEn(this, device.addr, PRILEREN_DeviceFlow_UserControl.select, BufferPassWord));
+                        PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_FactoryDefault_Order.Set_TimeLimited_LimitedTimeEn(this, Convert.ToByte(PRILEREN_MainTools_Factory_ComboxIDlist.SelectedItem.ToString()), PRILEREN_DeviceFlow_UserControl.select, BufferPassWord));
                         PRILEREN_MainTools_Factory_GridOcclusion.Visibility = System.Windows.Visibility.Visible;
                         IsOutTime = true;
                         Thread _worker = new Thread(new ThreadStart(this.TimeOutFun));
@@ -162,7 +162,7 @@ namespace PRILEREN.ParaWindows
                             {
                                 sendPackNum++;
                                 byte[] BufferPassWord = PublicFuntion_Common.StrToHex2Bytes(PRILEREN_MainTools_Factory_Password.Password);
-                                PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_FactoryDefault_Order.Set_TimeLimited_LimitedTimeEn(this, device.addr, PRILEREN_DeviceFlow_UserControl.select, BufferPassWord));
+                                PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_FactoryDefault_Order.Set_TimeLimited_LimitedTimeEn(this, (byte)(i + 1), PRILEREN_DeviceFlow_UserControl.select, BufferPassWord));
                             }
                         }
                     }
@@ -188,7 +188,7 @@ namespace PRILEREN.ParaWindows
                         {
                             sendPackNum++;
                             byte[] BufferPassWord = PublicFuntion_Common.StrToHex2Bytes(PRILEREN_MainTools_Factory_Password.Password);
-                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_FactoryDefault_Order.Set_TimeLimited_LimitedTimeEn(this, device.addr, PRILEREN_DeviceFlow_UserControl.select, BufferPassWord));
+                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_FactoryDefault_Order.Set_TimeLimited_LimitedTimeEn(this, (byte)(i + 1), PRILEREN_DeviceFlow_UserControl.select, BufferPassWord));
                         }
                     }
                 }

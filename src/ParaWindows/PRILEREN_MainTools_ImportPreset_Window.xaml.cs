@@ -133,7 +133,7 @@ namespace PRILEREN.ParaWindows
                         // space is the 1-based slot number, so slot 3 is sent as index 2.
                         int index2 = Convert.ToInt32(PRILEREN_MainTools_CboDevicePreset.SelectedValue.ToString().Substring(0, PRILEREN_MainTools_CboDevicePreset.SelectedValue.ToString().IndexOf(' ')));
                         Type_Preset_Net temp = (Type_Preset_Net)PublicFuntion_Common.ByteToStruct(dataBuffList[index1], typeof(Type_Preset_Net));
-                        SendList.Add(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Import_Preset(this, device.addr, PRILEREN_DeviceFlow_UserControl.select, index2 - 1, temp));
+                        SendList.Add(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Import_Preset(this, (byte)did, PRILEREN_DeviceFlow_UserControl.select, index2 - 1, temp));
                     }
                     else
                     {
@@ -142,7 +142,7 @@ namespace PRILEREN.ParaWindows
                             Type_Preset_Net temp = (Type_Preset_Net)PublicFuntion_Common.ByteToStruct(dataBuffList[i], typeof(Type_Preset_Net));
                             // In "All presets" mode file line i is written to device slot i, so a
                             // file with 5 lines overwrites slots 1 to 5.
-                            SendList.Add(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Import_Preset(this, device.addr, PRILEREN_DeviceFlow_UserControl.select, i, temp));
+                            SendList.Add(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Import_Preset(this, (byte)did, PRILEREN_DeviceFlow_UserControl.select, i, temp));
                         }
                     }
                     if (SendList.Count > 0)

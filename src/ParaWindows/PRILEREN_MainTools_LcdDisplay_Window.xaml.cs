@@ -132,7 +132,7 @@ namespace PRILEREN.ParaWindows
                         // zero.
                         sendPackNum++;
                         PRILEREN_MainTools_LcdDisplay_Grid.Background = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString("#474747"));
-                        PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_LcdDisplay_Order.Set_LCD(this, dev.addr, PRILEREN_DeviceFlow_UserControl.select, lighttime, menutime));
+                        PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_LcdDisplay_Order.Set_LCD(this, Convert.ToByte((PRILEREN_MainTools_LCD_ComboxIDLIst.SelectedValue ?? PRILEREN_MainTools_LCD_ComboxIDLIst.Items[0]).ToString()), PRILEREN_DeviceFlow_UserControl.select, lighttime, menutime));
                     }
                 }
             }
@@ -161,7 +161,7 @@ namespace PRILEREN.ParaWindows
                                 }
                                 sendPackNum++;
                                 PRILEREN_MainTools_LcdDisplay_Grid.Background = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString("#474747"));
-                                PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_LcdDisplay_Order.Set_LCD(this, dev.addr, PRILEREN_DeviceFlow_UserControl.select, lighttime, menutime));
+                                PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_LcdDisplay_Order.Set_LCD(this, (byte)(j + 1), PRILEREN_DeviceFlow_UserControl.select, lighttime, menutime));
                             }
                         }
                     }
@@ -188,7 +188,7 @@ namespace PRILEREN.ParaWindows
                             }
                             sendPackNum++;
                             PRILEREN_MainTools_LcdDisplay_Grid.Background = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString("#474747"));
-                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_LcdDisplay_Order.Set_LCD(this, dev.addr, PRILEREN_DeviceFlow_UserControl.select, lighttime, menutime));
+                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_LcdDisplay_Order.Set_LCD(this, (byte)(j + 1), PRILEREN_DeviceFlow_UserControl.select, lighttime, menutime));
                         }
                     }
                 }

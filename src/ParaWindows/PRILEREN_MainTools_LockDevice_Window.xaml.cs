@@ -182,9 +182,9 @@ namespace PRILEREN.ParaWindows
                             {
                                 PRILEREN_DeviceFlow_UserControl deviceFlow2 = (PRILEREN_DeviceFlow_UserControl)(PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"]);
 
-                                // Link mode skips devices whose stored lock state is already Lock,
-                                // for both lock and unlock requests.
-                                if (!deviceFlow2.deviceAllInfor.SystemInfo_Storage.SystemSetting.Lock.Equals((ushort)LockType.Lock))
+                                // Link mode skips devices whose stored lock state is already the
+                                // requested one.
+                                if (!deviceFlow2.deviceAllInfor.SystemInfo_Storage.SystemSetting.Lock.Equals((ushort)type))
                                 {
                                     switch (type)
                                     {
@@ -310,7 +310,12 @@ namespace PRILEREN.ParaWindows
                     deviceFlow.PRILEREN_DeviceFlow_Center.RefreshLockfun();
                     deviceFlow.PRILEREN_DeviceFlow_Right.AllWindowsRefreshfun();
 
-                    
+                    // Every reply of a batch records the state that was sent; the dialog flips to
+                    // the opposite action once, after the batch's last reply.
+                    if (sendPackNum != 0)
+                    {
+                        return;
+                    }
                     // Page 1 only relabels itself; other pages also sync the owner's ToolsUnLock
                     // toggle, so Owner must be a PRILEREN_Main_Window.
                     if(page == 1)
@@ -319,9 +324,6 @@ namespace PRILEREN.ParaWindows
                         {
                             //Unlock
                             case (int)LockType.Unlock:
-                                // Flipping type here runs once per reply, so in a multi-device
-                                // batch it toggles repeatedly and the final value depends on the
-                                // number of replies.
                                 type = (int)LockType.Lock;
                                 PRILEREN_MainTools_LockDevice_LableTitle.Content = "Lock Device";
                                 break;

@@ -67,7 +67,7 @@ namespace PRILEREN.ParaWindows
                         // below zero.
                         sendPackNum++;
                         PRILEREN_MainTools_Password_Grid.Background = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString("#474747"));
-                        PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_Password_Order.Set_Password(this, paraentDeviceFlow.addr, PRILEREN_DeviceFlow_UserControl.select, (byte[])old_pw, (byte[])new_pw));
+                        PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_Password_Order.Set_Password(this, (byte)ID, PRILEREN_DeviceFlow_UserControl.select, (byte[])old_pw, (byte[])new_pw));
                     }
                     else
                     {

@@ -120,11 +120,11 @@ namespace PRILEREN.ParaWindows
                         PRILEREN_MainTools_PowerDelay_Grid.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#474747"));
                         if (PRILEREN_MainTools_Combox_IsEnablePower.SelectedIndex == 0)
                         {
-                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, deviceflow.addr, PRILEREN_DeviceFlow_UserControl.select, 0, delay));
+                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, Convert.ToByte(this.PRILEREN_MainTools_Combox_IDlist.Items[index].ToString()), PRILEREN_DeviceFlow_UserControl.select, 0, delay));
                         }
                         else
                         {
-                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, deviceflow.addr, PRILEREN_DeviceFlow_UserControl.select, 1, delay));
+                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, Convert.ToByte(this.PRILEREN_MainTools_Combox_IDlist.Items[index].ToString()), PRILEREN_DeviceFlow_UserControl.select, 1, delay));
                         }
                     }
                 }
@@ -149,11 +149,11 @@ namespace PRILEREN.ParaWindows
                                 PRILEREN_MainTools_PowerDelay_Grid.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#474747"));
                                 if (PRILEREN_MainTools_Combox_IsEnablePower.SelectedIndex == 0)
                                 {
-                                    PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, deviceflow.addr, PRILEREN_DeviceFlow_UserControl.select, 0, delay));
+                                    PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, (byte)(i + 1), PRILEREN_DeviceFlow_UserControl.select, 0, delay));
                                 }
                                 else
                                 {
-                                    PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, deviceflow.addr, PRILEREN_DeviceFlow_UserControl.select, 1, delay));
+                                    PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, (byte)(i + 1), PRILEREN_DeviceFlow_UserControl.select, 1, delay));
                                 }
                             }
                         }
@@ -174,11 +174,11 @@ namespace PRILEREN.ParaWindows
                             PRILEREN_MainTools_PowerDelay_Grid.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#474747"));
                             if (PRILEREN_MainTools_Combox_IsEnablePower.SelectedIndex == 0)
                             {
-                                PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, deviceflow.addr, PRILEREN_DeviceFlow_UserControl.select, 0, delay));
+                                PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, (byte)(i + 1), PRILEREN_DeviceFlow_UserControl.select, 0, delay));
                             }
                             else
                             {
-                                PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, deviceflow.addr, PRILEREN_DeviceFlow_UserControl.select, 1, delay));
+                                PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_PowerDelay_Order.Set_SmartPower_Second(this, (byte)(i + 1), PRILEREN_DeviceFlow_UserControl.select, 1, delay));
                             }
                         }
                     }

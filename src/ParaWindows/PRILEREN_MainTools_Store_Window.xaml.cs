@@ -64,6 +64,9 @@ namespace PRILEREN.ParaWindows
             }
             PRILEREN_MainTools_Store_ListBox.DataContext = dt;
             PRILEREN_MainTools_Store_ListBox.SelectedIndex = 0;
+            // The skipped SelectionChanged would have shown the first row, so it is shown here.
+            PRILEREN_MainTools_Store_TextBoxPresetNo.Text = dt.Rows[0]["ID"].ToString();
+            PRILEREN_MainTools_Store_TextBoxPresetName.Text = dt.Rows[0]["PresetName"].ToString();
             RefreshLockfun();
             isInit = true;
         }

@@ -119,11 +119,11 @@ namespace PRILEREN.ParaWindows
                         PRILEREN_MainTools_TimeLimited_Grid.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#474747"));
                         if (PRILEREN_MainTools_TimeLimite_ComboxTimeLimite.SelectedIndex == 0)
                         {
-                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_TimeLimited_Order.Set_TimeLimited(this, deviceflow.addr, PRILEREN_DeviceFlow_UserControl.select, enabltime, extratime, 0, passWord));
+                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_TimeLimited_Order.Set_TimeLimited(this, Convert.ToByte(this.PRILEREN_MainTools_TimeLimite_ComboxIDlist.Items[index].ToString()), PRILEREN_DeviceFlow_UserControl.select, enabltime, extratime, 0, passWord));
                         }
                         else
                         {
-                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_TimeLimited_Order.Set_TimeLimited(this, deviceflow.addr, PRILEREN_DeviceFlow_UserControl.select, enabltime, extratime, 1, passWord));
+                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_TimeLimited_Order.Set_TimeLimited(this, Convert.ToByte(this.PRILEREN_MainTools_TimeLimite_ComboxIDlist.Items[index].ToString()), PRILEREN_DeviceFlow_UserControl.select, enabltime, extratime, 1, passWord));
                         }
                     }
                 }

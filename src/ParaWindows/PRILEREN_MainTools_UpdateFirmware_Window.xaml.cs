@@ -36,6 +36,14 @@ namespace PRILEREN.ParaWindows
             InitializeComponent();
             mainWindow = mainW; //传递主界面句柄
             this.WindowStartupLocation = WindowStartupLocation.CenterScreen;//大体位置
+            // Each online device answers with its version, which CmdProcess hands to AddOneDevice.
+            for (int i = 0; i < PRILEREN_Main_Window.dtDevicesList.Rows.Count; i++)
+            {
+                if (PRILEREN_Main_Window.dtDevicesList.Rows[i]["IsOnline"].Equals(true))
+                {
+                    PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_Main_Order.Query_UpgradeSysInfo((byte)(i + 1)));
+                }
+            }
         }
 
 

@@ -122,6 +122,7 @@ namespace PRILEREN.ParaWindows
         }
         private void Window_Closed(object sender, EventArgs e)
         {
+            mainWindow.warningWindow = null;
         }
 
     }

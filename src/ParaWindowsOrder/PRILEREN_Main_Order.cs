@@ -35,6 +35,20 @@ namespace PRILEREN.ParaWindowsOrder
         }
 
         /// <summary>
+        /// Asks one device for its software and hardware version; the reply, O_UPGRADE_SENDSYSINFO,
+        /// adds the device to the Update Firmware window.
+        /// </summary>
+        public static PRILEREN.DLL_Common.Data_Return Query_UpgradeSysInfo(byte addr)
+        {
+            PRILEREN.DLL_Common.Syspara_Struct.PktCnt++;
+            return new PRILEREN.DLL_Common.Data_Return((byte)addr,
+                (byte)PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 1000, true,
+                PRILEREN.DLL_Common.RS485Heard_Struct.SendUnicasttData(
+                PRILEREN.DLL_Common.Syspara_Struct.O_APPMSG_UPGRADE_SYSINFO,
+                addr, PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 0, new byte[0]), null);
+        }
+
+        /// <summary>
         /// 投递查询 监控数据命令
         /// </summary>
         /// <returns></returns>
