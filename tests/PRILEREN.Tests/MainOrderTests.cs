@@ -5,6 +5,9 @@ using Xunit;
 
 namespace PRILEREN.Tests
 {
+    /// <summary>
+    /// One class, so the tests that advance Syspara_Struct.PktCnt do not run in parallel.
+    /// </summary>
     public class MainOrderTests
     {
         [Fact]
@@ -37,6 +40,40 @@ namespace PRILEREN.Tests
             Assert.Equal((byte)(before + 1), header.PktCnt);
             Assert.Equal(header.PktCnt, task.PktCnt);
             Assert.True(PublicFuntion_Common.byteArrayCRC(task.data));
+        }
+
+        private static byte[] Payload(byte[] frame)
+        {
+            return PublicFuntion_Common.ClipByteArray(frame, 12, frame.Length - 14);
+        }
+
+        [Fact]
+        public void PasswordFrameCarriesOldThenNewPassword()
+        {
+            byte[] oldPw = PublicFuntion_Common.StrToHex2Bytes("1234");
+            byte[] newPw = PublicFuntion_Common.StrToHex2Bytes("98765");
+            Data_Return task = PRILEREN_MainTools_Password_Order.Set_Password(null, 4, 0x08, oldPw, newPw);
+            Type_Header header = (Type_Header)PublicFuntion_Common.ByteToStruct(task.data, typeof(Type_Header));
+
+            Assert.Equal(0x0F, header.Cmd);
+            Assert.Equal(4, header.addr);
+            Assert.Equal(0x08u, header.Select);
+            Assert.True(PublicFuntion_Common.byteArrayCRC(task.data));
+            Assert.Equal(PublicFuntion_Common.MergerByteArray(oldPw, newPw), Payload(task.data));
+            Assert.Equal(PRILEREN_Main_Order.Query_MonitorInfo1(4), task.dataMonitor);
+        }
+
+        [Fact]
+        public void FactoryDefaultFrameCarriesThePassword()
+        {
+            byte[] pw = PublicFuntion_Common.StrToHex2Bytes("2468");
+            Data_Return task = PRILEREN_MainTools_FactoryDefault_Order.Set_TimeLimited_LimitedTimeEn(null, 9, 0, pw);
+            Type_Header header = (Type_Header)PublicFuntion_Common.ByteToStruct(task.data, typeof(Type_Header));
+
+            Assert.Equal(0x0E, header.Cmd);
+            Assert.Equal(9, header.addr);
+            Assert.True(PublicFuntion_Common.byteArrayCRC(task.data));
+            Assert.Equal(pw, Payload(task.data));
         }
     }
 }
