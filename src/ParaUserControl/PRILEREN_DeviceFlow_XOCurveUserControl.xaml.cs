@@ -588,11 +588,11 @@ namespace PRILEREN.ParaUserControl
 									XOlist[ch].hp.OneData.Add(num);
 									break;
 								case 3:
-									num = DspCurve_Algorithm_Class.QHighPassSetupGain(num3, 2, 48828.0, XOlist[ch].hp.dspData.Fre, XOlist[ch].hp.dspData.Q / 10.0);
+									num = DspCurve_Algorithm_Class.QHighPassSetupGain(num3, 2, 96000.0, XOlist[ch].hp.dspData.Fre, XOlist[ch].hp.dspData.Q / 10.0);
 									XOlist[ch].hp.OneData.Add(num);
 									break;
 								case 4:
-									num = DspCurve_Algorithm_Class.QHighPassSetupGain(num3, 4, 48828.0, XOlist[ch].hp.dspData.Fre, XOlist[ch].hp.dspData.Q / 10.0);
+									num = DspCurve_Algorithm_Class.QHighPassSetupGain(num3, 4, 96000.0, XOlist[ch].hp.dspData.Fre, XOlist[ch].hp.dspData.Q / 10.0);
 									XOlist[ch].hp.OneData.Add(num);
 									break;
 								}
@@ -680,11 +680,11 @@ namespace PRILEREN.ParaUserControl
 									XOlist[ch].lp.OneData.Add(num4);
 									break;
 								case 3:
-									num4 = DspCurve_Algorithm_Class.QLowPassSetupGain(num6, 2, 48828.0, XOlist[ch].lp.dspData.Fre, XOlist[ch].lp.dspData.Q / 10.0);
+									num4 = DspCurve_Algorithm_Class.QLowPassSetupGain(num6, 2, 96000.0, XOlist[ch].lp.dspData.Fre, XOlist[ch].lp.dspData.Q / 10.0);
 									XOlist[ch].lp.OneData.Add(num4);
 									break;
 								case 4:
-									num4 = DspCurve_Algorithm_Class.QLowPassSetupGain(num6, 4, 48828.0, XOlist[ch].lp.dspData.Fre, XOlist[ch].lp.dspData.Q / 10.0);
+									num4 = DspCurve_Algorithm_Class.QLowPassSetupGain(num6, 4, 96000.0, XOlist[ch].lp.dspData.Fre, XOlist[ch].lp.dspData.Q / 10.0);
 									XOlist[ch].lp.OneData.Add(num4);
 									break;
 								}
