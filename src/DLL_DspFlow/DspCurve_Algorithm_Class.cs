@@ -11,6 +11,9 @@ namespace PRILEREN.DLL_DspFlow
     /// </summary>
     public static class DspCurve_Algorithm_Class
     {
+        // The crossover order is a 4-bit field, so orders 0 to 15 cover every call.
+        private static readonly double[] BesselCutoffs = BesselCutoffTable();
+
         private static Complex Warp(double f, double fs, double fc)
         {
             return new Complex(0, Math.Tan(Math.PI * f / fs) / Math.Tan(Math.PI * fc / fs));
@@ -106,13 +109,13 @@ namespace PRILEREN.DLL_DspFlow
         public static double BesselLowPassSetupGain(double f, int order, double fs, double fc)
         {
             Complex s = Warp(f, fs, fc);
-            return Db(Bessel(Complex.Zero, order) / Bessel(s * BesselCutoff(order), order));
+            return Db(Bessel(Complex.Zero, order) / Bessel(s * BesselCutoffs[order], order));
         }
 
         public static double BesselHighPassSetupGain(double f, int order, double fs, double fc)
         {
             Complex s = Warp(f, fs, fc);
-            return Db(Bessel(Complex.Zero, order) / Bessel(BesselCutoff(order) / s, order));
+            return Db(Bessel(Complex.Zero, order) / Bessel(BesselCutoffs[order] / s, order));
         }
 
         private static Complex Bessel(Complex s, int order)
@@ -129,24 +132,29 @@ namespace PRILEREN.DLL_DspFlow
         }
 
         /// <summary>
-        /// Where the unscaled Bessel low pass is -3.01 dB, found by bisection.
+        /// For each order, where the unscaled Bessel low pass is -3.01 dB, found by bisection.
         /// </summary>
-        private static double BesselCutoff(int order)
+        private static double[] BesselCutoffTable()
         {
-            double low = 0, high = 10;
-            for (int i = 0; i < 50; i++)
+            double[] cutoffs = new double[16];
+            for (int order = 0; order < cutoffs.Length; order++)
             {
-                double mid = (low + high) / 2;
-                if ((Bessel(Complex.Zero, order) / Bessel(new Complex(0, mid), order)).Magnitude > Math.Sqrt(0.5))
+                double low = 0, high = 10;
+                for (int i = 0; i < 50; i++)
                 {
-                    low = mid;
+                    double mid = (low + high) / 2;
+                    if ((Bessel(Complex.Zero, order) / Bessel(new Complex(0, mid), order)).Magnitude > Math.Sqrt(0.5))
+                    {
+                        low = mid;
+                    }
+                    else
+                    {
+                        high = mid;
+                    }
                 }
-                else
-                {
-                    high = mid;
-                }
+                cutoffs[order] = low;
             }
-            return low;
+            return cutoffs;
         }
 
         /// <summary>
