@@ -278,11 +278,15 @@ namespace PRILEREN
                 PRILEREN_DeviceFlow_UserControl.select = PRILEREN_DeviceFlow_UserControl.select & (uint)(~(1 << newID - 1));
             }
             PRILEREN_DeviceFlow_UserControl.select = PRILEREN_DeviceFlow_UserControl.select & (uint)(~(1 << oldID - 1));
+            dtDevicesList.Rows[oldID - 1]["AMP_Select"] = false;
 
-            // The old slot is reset last, after its data has been moved, so it does not share
-            // state with the new slot.
-            nowUser.deviceAllInfor = new Type_SysInfoSendType();
+            // The old slot is reset last, after its data has been moved, to the state its
+            // constructor gives it, so it does not share state with the new slot.
+            nowUser.deviceAllInfor = (Type_SysInfoSendType)PublicFuntion_Common.ByteToStruct(PublicFuntion_Common.IniData, typeof(Type_SysInfoSendType));
+            nowUser.deviceAllInfor.SystemInfo_Storage.SystemSetting.Device_ID = 255;
             nowUser.presetList.Clear();
+            for (int i = 0; i < 50; i++)
+                nowUser.presetList.Add(new Type_Preset_Net());
 
             return;
         }
@@ -372,6 +376,8 @@ namespace PRILEREN
                 if (PRILEREN_Main_Device_Grid.Children.Contains(dfUser))
                 {
                     PRILEREN_Main_Device_Grid.Children.Remove(dfUser);
+                    CopyParName.Tag = "0";
+                    PasteParName.Tag = "0";
                 }
             }
         }
@@ -596,6 +602,9 @@ namespace PRILEREN
             // addr is set to the device's 1-based address, as opposed to 255 for the Link view.
             dfUser.addr = (byte)(id + 1);
             PRILEREN_Main_Device_Grid.Children.Add(dfUser);
+            // Tag "1" enables Copy and Paste, which need a flow view in the main grid.
+            CopyParName.Tag = "1";
+            PasteParName.Tag = "1";
 
             dfUser.RefreshLockfun();
 
@@ -655,9 +664,6 @@ namespace PRILEREN
         {
             ToggleButton button = sender as ToggleButton;
 
-            // Tag "1" enables Copy and Paste, which need a flow view in the main grid.
-            CopyParName.Tag = "1";
-            PasteParName.Tag = "1";
             DeviceSelectTbtnClick(button);
 
             return;

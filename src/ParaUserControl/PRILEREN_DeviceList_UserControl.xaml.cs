@@ -221,12 +221,12 @@ namespace PRILEREN.ParaUserControl
                 {
                     //参数1：调用的类型(0=>锁机面板中调用，1=>左侧栏点击左上角小锁时调用);参数2：对下一步进行锁定或解锁( 1=>锁定，0=>解锁 );参数3：单个机器地址/全部机器，参数4：0=>addr比从0起始，1=>addr从1起始;
                     lockWd = new ParaWindows.PRILEREN_MainTools_LockDevice_Window(1, 0, bufid, 0);
-                    ((ToggleButton)lockbtn).IsChecked = false;
+                    lockbtn.SetCurrentValue(ToggleButton.IsCheckedProperty, false);
                 }
                 else
                 {
                     lockWd = new ParaWindows.PRILEREN_MainTools_LockDevice_Window(1, 1, bufid, 0);
-                    ((ToggleButton)lockbtn).IsChecked = true;
+                    lockbtn.SetCurrentValue(ToggleButton.IsCheckedProperty, true);
                 }
 
                 lockWd.Owner = Application.Current.MainWindow;
@@ -263,11 +263,10 @@ namespace PRILEREN.ParaUserControl
                 // can update the table once the device acknowledges the change.
                 if (!idTbox.Value.Equals("") && ((Convert.ToInt32(idTbox.Value)) >= 1) && ((Convert.ToInt32(idTbox.Value)) <= 32))
                 {
-                    oldIDBuff = Convert.ToByte(idTbox.Tag.ToString());  //缓存旧ID，在返回的时候向主窗体通知修改DT数据
-                    newIDBuff = Convert.ToByte(idTbox.Value);           //缓存新ID，在返回的时候向主窗体通知修改DT数据
-
-                    if(!oldIDBuff.Equals(newIDBuff))
+                    if(!Convert.ToByte(idTbox.Tag.ToString()).Equals(Convert.ToByte(idTbox.Value)))
                     {
+                        oldIDBuff = Convert.ToByte(idTbox.Tag.ToString());  //缓存旧ID，在返回的时候向主窗体通知修改DT数据
+                        newIDBuff = Convert.ToByte(idTbox.Value);           //缓存新ID，在返回的时候向主窗体通知修改DT数据
                         chidTxb.SelectAll();
                         // The command is sent only when the ID actually changes; the box is then
                         // reset to the current ID until the reply arrives and the table is

@@ -139,11 +139,14 @@ namespace PRILEREN.ParaUserControlOrder
                         PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
                         // Array indexing throws for a chNum outside mixrouter, before anything is
                         // sent.
+                        data.mixrouter_Out_In = (Type_ADAU_Gain[])data.mixrouter_Out_In.Clone();
                         device1.deviceAllInfor.DSPParameter.mixrouter[chNum] = data;
                     }
                 }
             }
 
+            // Each destination gets its own copy of the array, so it shares none with the source.
+            data.mixrouter_Out_In = (Type_ADAU_Gain[])data.mixrouter_Out_In.Clone();
             oneDeviceFlow.deviceAllInfor.DSPParameter.mixrouter[chNum] = data;
 
             Type_CMDPacket cmd = new Type_CMDPacket();
@@ -377,11 +380,14 @@ namespace PRILEREN.ParaUserControlOrder
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
                         PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        data.oneEQ = (Type_ADAU_EQ[])data.oneEQ.Clone();
                         device1.deviceAllInfor.DSPParameter.output_eq[chNum] = data;
                     }
                 }
             }
 
+            // Each destination gets its own copy of the array, so it shares none with the source.
+            data.oneEQ = (Type_ADAU_EQ[])data.oneEQ.Clone();
             oneDeviceFlow.deviceAllInfor.DSPParameter.output_eq[chNum] = data;
 
             Type_CMDPacket cmd = new Type_CMDPacket();
