@@ -119,6 +119,8 @@ namespace PRILEREN.ParaWindows
                     //初始化当前Bypass按钮状态
                     oneChannelEq.PRILEREN_Device_OneEQ_ToggleButtonEqByPass.IsChecked = Convert
                     .ToBoolean((paraentDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_EQBypass.EQBypass[chNo1].All >> eqNum + 1) & 1);
+                    // The curve draws from its own copy of the band, taken again here.
+                    OneEQCurveUserControl.EQList[eqNum].dspData = paraentDeviceFlow.deviceAllInfor.DSPParameter.output_eq[chNo1].oneEQ[eqNum];
                 }
                 // While Lock is non-zero, every band control and the curve are disabled. The same
                 // check runs again in RefreshLockfun when the lock changes.
@@ -126,6 +128,7 @@ namespace PRILEREN.ParaWindows
                 paraentDeviceFlow.deviceAllInfor.SystemInfo_Storage.SystemSetting.Lock);
                 oneChannelEq.isInit = true;
             }
+            OneEQCurveUserControl.bypassData = paraentDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_EQBypass.EQBypass[chNo1];
             curveGrid.IsEnabled = !Convert.ToBoolean(
                 paraentDeviceFlow.deviceAllInfor.SystemInfo_Storage.SystemSetting.Lock);
 
@@ -396,9 +399,11 @@ namespace PRILEREN.ParaWindows
         /// </summary>
         public void RefreshParafun()
         {
-            // Reloads every band field for the current channel from stored data, overwriting
-            // whatever the controls show.
+            // Reloads every band field and the curve for the current channel from stored data,
+            // overwriting whatever the controls show.
             InitSystemInfoData(chNo);
+            OneEQCurveUserControl.LabPostionChannge();
+            OneEQCurveUserControl.SetGraphAllLine(-1);
         }
         /// <summary>
         /// 窗体关闭

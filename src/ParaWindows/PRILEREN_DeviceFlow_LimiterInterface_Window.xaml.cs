@@ -82,6 +82,9 @@ namespace PRILEREN.ParaWindows
                     oneChannelContr.PRILEREN_Device_Limiter_TextBoxRatio.Text = (((float)this.paraentDeviceFlow.deviceAllInfor.DSPParameter.output_limiter[count].Ratio) / 10).ToString("f1");
                     //旁路使能
                     oneChannelContr.PRILEREN_Device_Limiter_ToggleButtonByPass.IsChecked = Convert.ToBoolean(this.paraentDeviceFlow.deviceAllInfor.DSPParameter.output_limiter[count].Bypass);
+                    // The curve draws from the channel's own copy, taken again and redrawn here.
+                    oneChannelContr.dspData = this.paraentDeviceFlow.deviceAllInfor.DSPParameter.output_limiter[count];
+                    oneChannelContr.SetGraphAllLine();
                 }
                 // Lock is applied even when there is no limiter data, so a locked device always
                 // greys out every channel.

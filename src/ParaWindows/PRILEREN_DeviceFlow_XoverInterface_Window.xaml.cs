@@ -122,6 +122,11 @@ namespace PRILEREN.ParaWindows
                     crossoverOneChanelGridChild.PRILEREN_DeviceFlow_TextBoxXoverLowFre.Text = paraentDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[i].Fre.ToString();
                     crossoverOneChanelGridChild.PRILEREN_DeviceFlow_ToggleButtonXoverLowByPss.IsChecked = Convert.ToBoolean(paraentDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_XOBypass.XOBypass[i].LPF_Bypass);
 
+                    // The curve draws from its own copies of the filters, taken again here.
+                    OneXOCurveUserControl.XOlist[i].hp.dspData = paraentDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[i];
+                    OneXOCurveUserControl.XOlist[i].lp.dspData = paraentDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[i];
+                    OneXOCurveUserControl.XOlist[i].bypassData = paraentDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_XOBypass.XOBypass[i];
+
                 }
 
 
@@ -213,6 +218,8 @@ namespace PRILEREN.ParaWindows
         public void RefreshParafun()
         {
             InitSystemInfoData();
+            OneXOCurveUserControl.LabPostionChannge();
+            OneXOCurveUserControl.SetGraphAllLine(-1);
         }
 
         public void CloseWindows()
