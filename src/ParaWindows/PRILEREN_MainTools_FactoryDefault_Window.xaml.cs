@@ -207,13 +207,13 @@ namespace PRILEREN.ParaWindows
                 {
                     // sendPackNum counts factory-reset acknowledgements still outstanding. When it
                     // reaches zero, the overlay closes and the timeout loop ends. System info is
-                    // then queried only for the device whose acknowledgement came last.
+                    // queried again for each device as its acknowledgement arrives.
                     sendPackNum--;
+                    PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_Main_Order.Query_SysInfo(this, addr));
                     if (sendPackNum == 0)
                     {
                         IsOutTime = false;
                         TimeOutCloseOcclusionFun();
-                        PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_Main_Order.Query_SysInfo(this, addr));
                     }
                 }
                 else if (cmd.Equals(Syspara_Struct.O_APPMSG_QUERY_SYSINFO))

@@ -59,6 +59,9 @@ namespace PRILEREN.ParaWindows
             {
                 PRILEREN_Tools_UpdateFirmware_DeviceID.Items.Add(addr);
                 UpdataInformation.Add(infor);
+                // The first device to answer is selected, so its version is shown.
+                if (PRILEREN_Tools_UpdateFirmware_DeviceID.SelectedIndex < 0)
+                    PRILEREN_Tools_UpdateFirmware_DeviceID.SelectedIndex = 0;
             }
         }
 

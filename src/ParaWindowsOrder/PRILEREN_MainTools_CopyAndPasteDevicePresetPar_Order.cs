@@ -45,7 +45,7 @@ namespace PRILEREN.ParaWindowsOrder
                     sendData = PublicFuntion_Common.MergerByteArray(sendData, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_UPGRADE, addr, Syspara_Struct.PktCnt, select, strSendData[i]));
                 }
             }
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 2000, 3000, 20, false, sendData, null);
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 2000, 3000, 20, false, sendData, PRILEREN_Main_Order.Query_MonitorInfo1(addr));
         }
         /// <summary>
         /// Copies the source unit's name, LCD, SmartPower, sound config and DSP parameters into one
