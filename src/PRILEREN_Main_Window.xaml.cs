@@ -280,13 +280,9 @@ namespace PRILEREN
             PRILEREN_DeviceFlow_UserControl.select = PRILEREN_DeviceFlow_UserControl.select & (uint)(~(1 << oldID - 1));
             dtDevicesList.Rows[oldID - 1]["AMP_Select"] = false;
 
-            // The old slot is reset last, after its data has been moved, to the state its
-            // constructor gives it, so it does not share state with the new slot.
-            nowUser.deviceAllInfor = (Type_SysInfoSendType)PublicFuntion_Common.ByteToStruct(PublicFuntion_Common.IniData, typeof(Type_SysInfoSendType));
-            nowUser.deviceAllInfor.SystemInfo_Storage.SystemSetting.Device_ID = 255;
-            nowUser.presetList.Clear();
-            for (int i = 0; i < 50; i++)
-                nowUser.presetList.Add(new Type_Preset_Net());
+            // The old slot is reset last, after its data has been moved, to its starting state,
+            // so it does not share state with the new slot.
+            nowUser.IniDeviceData();
 
             return;
         }

@@ -37,6 +37,14 @@ namespace PRILEREN.ParaUserControl
             InitializeComponent();
             this.addr = Addr;
             this.main = mainBuff;
+            IniDeviceData();
+        }
+
+        /// <summary>
+        /// Puts the slot in its starting state; an ID change also resets the slot it leaves.
+        /// </summary>
+        public void IniDeviceData()
+        {
             // Starts from the default byte image in IniData until real device data arrives.
             deviceAllInfor =  (Type_SysInfoSendType)PublicFuntion_Common.ByteToStruct(PublicFuntion_Common.IniData, typeof(Type_SysInfoSendType));
             // Device_ID 255 stops this default data from being picked or stored as a device preset
@@ -44,6 +52,7 @@ namespace PRILEREN.ParaUserControl
             deviceAllInfor.SystemInfo_Storage.SystemSetting.Device_ID = 255;//防止错误的选择，阻止存储为陪司预设文件
 
             // Fixed 50 preset slots. Each index lines up with a preset number minus one.
+            presetList.Clear();
             for (int i = 0; i < 50;i++ )
                 presetList.Add(new Type_Preset_Net());
         }
