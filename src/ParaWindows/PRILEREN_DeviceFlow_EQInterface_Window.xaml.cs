@@ -199,16 +199,7 @@ namespace PRILEREN.ParaWindows
                 // would leave two channels looking selected.
                 InitSystemInfoData(chNo1);
                 chNo = chNo1;//更新当前通道 
-                // The curve is rebound only when both the EQ and bypass arrays exist. Otherwise it
-                // keeps pointing at the previous channel's data.
-                if (paraentDeviceFlow.deviceAllInfor.DSPParameter.output_eq != null && paraentDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_EQBypass.EQBypass != null)
-                {
-                    for (int eqNum = 0; eqNum < 10; eqNum++)
-                    {
-                        OneEQCurveUserControl.EQList[eqNum].dspData = paraentDeviceFlow.deviceAllInfor.DSPParameter.output_eq[chNo].oneEQ[eqNum];
-                    }
-                    OneEQCurveUserControl.bypassData = paraentDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_EQBypass.EQBypass[chNo];
-                }
+                // InitSystemInfoData has already rebound the curve to the new channel's data.
                 OneEQCurveUserControl.crrentBandNum = chNo;//更新当前通道
                 OneEQCurveUserControl.LabPostionChannge();
                 OneEQCurveUserControl.SetGraphAllLine(-1);//点击切换通道后，相应折线图需要重绘
