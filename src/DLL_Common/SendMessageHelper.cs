@@ -157,7 +157,10 @@ namespace PRILEREN.DLL_Common
                   if (revPntBack.Equals(-1))
                   {
 
-                     task = _tasks.Dequeue();
+                     lock (_tasks)
+                     {
+                        task = _tasks.Dequeue();
+                     }
                      if (task != null)
                      {
                         forStop = true;
@@ -276,7 +279,10 @@ namespace PRILEREN.DLL_Common
          {
             if (one != null && !one.Equals(temp))
             {
-               _tasks.Enqueue(one);
+               lock (_tasks)
+               {
+                  _tasks.Enqueue(one);
+               }
                _wh.Set();
                temp = one;
             }
@@ -290,7 +296,10 @@ namespace PRILEREN.DLL_Common
          // In demo mode every task is dropped.
          if (!isDemo)
          {
-            _tasks.Enqueue(task);
+            lock (_tasks)
+            {
+               _tasks.Enqueue(task);
+            }
             //激活任务执行指令，使线程继续工作  
             _wh.Set();
          }
@@ -299,11 +308,14 @@ namespace PRILEREN.DLL_Common
       {
          // Polling is skipped while two or more tasks wait, so status queries don't pile up ahead
          // of commands.
-         if (!isDemo && _tasks.Count < 2)
+         lock (_tasks)
          {
-            _tasks.Enqueue(task);
-            //激活任务执行指令，使线程继续工作  
-            _wh.Set();
+            if (!isDemo && _tasks.Count < 2)
+            {
+               _tasks.Enqueue(task);
+               //激活任务执行指令，使线程继续工作  
+               _wh.Set();
+            }
          }
       }
       public void EnqueueTask3(Data_Return task)
@@ -319,8 +331,10 @@ namespace PRILEREN.DLL_Common
       /// </summary>  
       public void Dispose()
       {
-         // Clears the flag that all three loops test, then waits for the worker thread only.
+         // Clears the flag that all three loops test, wakes the worker if it waits on an empty
+         // queue, then waits for the worker thread only.
          isKillThread = false;
+         _wh.Set();
          _worker.Join();
          _wh.Close();
       }

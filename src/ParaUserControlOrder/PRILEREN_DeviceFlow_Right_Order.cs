@@ -321,7 +321,7 @@ namespace PRILEREN.ParaUserControlOrder
             byte[] buff = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig, System.Runtime.InteropServices.Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig));
 
             Syspara_Struct.PktCnt++;
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_SOUNDPARACONFIG, addr, Syspara_Struct.PktCnt++, select, buff), PRILEREN_Main_Order.Query_MonitorInfo1(addr));
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_SOUNDPARACONFIG, addr, Syspara_Struct.PktCnt, select, buff), PRILEREN_Main_Order.Query_MonitorInfo1(addr));
         }
 
         /// <summary>

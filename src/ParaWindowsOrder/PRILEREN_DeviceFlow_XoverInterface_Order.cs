@@ -188,7 +188,7 @@ namespace PRILEREN.ParaWindowsOrder
             // This goes out under O_APPMSG_SOUNDPARACONFIG rather than O_APPMSG_AUDIO_PARA, so the
             // receiver handles it on a different path from the filter-record setters.
             return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_SOUNDPARACONFIG, addr,
-                                                                             Syspara_Struct.PktCnt++, select, cmdData),
+                                                                             Syspara_Struct.PktCnt, select, cmdData),
                                                                                  PRILEREN_Main_Order.Query_MonitorInfo1(addr));
         }
         #endregion

@@ -40,7 +40,7 @@ namespace PRILEREN.ParaWindowsOrder
             PRILEREN_DeviceFlow_UserControl This = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[addr - 1]["PRILEREN_DeviceFlow"];
             This.deviceAllInfor.SystemInfo_Storage.LCD.Menu_Time = menu_Time;
             Byte[] strSetData = PublicFuntion_Common.StructToBytes(This.deviceAllInfor.SystemInfo_Storage.LCD, (int)(System.Runtime.InteropServices.Marshal.SizeOf(This.deviceAllInfor.SystemInfo_Storage.LCD)));
-            // PktCnt is not incremented here, so this packet reuses the previous packet number.
+            Syspara_Struct.PktCnt++;
             return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_LCD, addr, Syspara_Struct.PktCnt, select, strSetData), PRILEREN_Main_Order.Query_MonitorInfo1(addr));     //每次设置完后立即查询下，确保所有数据都发送，可以避免数据在发送过程中，值从设备端发送过来！
         }
     }

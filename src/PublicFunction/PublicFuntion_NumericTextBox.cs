@@ -173,13 +173,9 @@ namespace PRILEREN.PublicFunction
         void NumericBox_LostFocus(object sender, RoutedEventArgs e)
         {
             // inputBuff holds the last text that passed the checks, not the text shown now.
-            // TextCheck rounds, clamps and sets Value. When the check passes, the line below sets
-            // Value again from the unrounded text.
-            if (TextCheck(inputBuff))
-            {
-                //显示最后输入的数值
-                this.Value = Convert.ToDecimal(inputBuff);
-            }
+            // TextCheck rounds, clamps and sets Value from it.
+            //显示最后输入的数值
+            TextCheck(inputBuff);
         }
         #endregion
         #endregion
@@ -198,12 +194,12 @@ namespace PRILEREN.PublicFunction
             int offset = change[0].Offset;
             if (change[0].AddedLength > 0)
             {
-                double num = 0;
+                decimal num = 0;
                 if ((Maximum < 0))
                 {
                     // With Maximum below zero, only the lower limit is tested while typing. The
                     // upper limit is left to TextCheck when focus leaves or Enter is pressed.
-                    if (!double.TryParse(Text, out num) || Text.Contains(" ") || Text.Contains(",")
+                    if (!decimal.TryParse(Text, out num) || Text.Contains(" ") || Text.Contains(",")
                     || Convert.ToDecimal(Text) < Minimum)
                     {
                         // A lone "-" would fail the parse but has to stay, so a negative number
@@ -219,7 +215,7 @@ namespace PRILEREN.PublicFunction
                 {
                     // With Minimum above zero, only the upper limit is tested while typing.
                     // Otherwise typing "5" on the way to "50" with Minimum 10 would be refused.
-                    if (!double.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
+                    if (!decimal.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
                     Text.Contains(" ") || Text.Contains(","))
                     {
                         // There is no "-" exception here, because a minus sign cannot lead to a
@@ -231,7 +227,7 @@ namespace PRILEREN.PublicFunction
                 else
                 {
                     // When the range spans zero, both limits are tested on every insertion.
-                    if (!double.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
+                    if (!decimal.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
                     Text.Contains(" ") || Text.Contains(",") || Convert.ToDecimal(Text) < Minimum)
                     {
                         if (Text != "-")
@@ -345,6 +341,12 @@ namespace PRILEREN.PublicFunction
                         return;
                     }
                 }
+                else if (e.Key == Key.Tab)
+                {
+                    // Tab moves focus on, so its key up reaches the next control.
+                    isSend = true;
+                    return;
+                }
                 // Any other key, such as letters, a second point or a space, is swallowed. Enter
                 // is handled in the else branch.
                 e.Handled = true;
@@ -369,11 +371,12 @@ namespace PRILEREN.PublicFunction
             // Wheel steps are applied at once, so isSend is set back to allow inputBuff to be
             // updated.
             isSend = true;
-            if (!Text.Equals("") && !Text.Equals("-") && !Text.Contains(" "))
+            decimal textNum;
+            if (!Text.Equals("") && !Text.Equals("-") && !Text.Contains(" ") && decimal.TryParse(Text, out textNum))
             {
-                // Convert.ToDecimal throws on text such as "." or "-.". The filters above do not
-                // rule these out.
-                this.Value = Convert.ToDecimal(this.Text);//文本内容数值
+                // Text such as "." or "-." passes the filters above but is no number, so it is
+                // skipped like an empty box.
+                this.Value = textNum;//文本内容数值
                 #region 增量
                 //在数据是正常的数值时
                 if (Value <= this.Maximum && Value >= this.Minimum)
@@ -439,10 +442,11 @@ namespace PRILEREN.PublicFunction
             {
                 isSend = true;
                 //常理性数据值
-                if ((!Text.Equals("") && !Text.Equals("-") && !Text.Contains(" ")))
+                decimal textNum;
+                if ((!Text.Equals("") && !Text.Equals("-") && !Text.Contains(" ") && decimal.TryParse(Text, out textNum)))
                 {
                     //文本框数值
-                    this.Value = Convert.ToDecimal(Text);
+                    this.Value = textNum;
                     //在数据是正常的数值时
                     if (Value <= Maximum && Value >= Minimum)
                     {
@@ -500,9 +504,14 @@ namespace PRILEREN.PublicFunction
         /// <param name="e"></param>
         protected override void OnKeyUp(KeyEventArgs e)
         {
-            // Releasing any key allows the current text to be stored in inputBuff again.
+            // Releasing any key stores the text typed with it in inputBuff, to be applied when
+            // focus leaves.
             base.OnKeyUp(e);
             isSend = true;
+            if (!Text.Equals("") && !Text.Equals("-") && !Text.Contains(" "))
+            {
+                inputBuff = Text;
+            }
         }
         #endregion
         #region 比较数据

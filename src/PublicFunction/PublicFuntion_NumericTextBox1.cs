@@ -168,13 +168,9 @@ namespace PRILEREN.PublicFunction
         void NumericBox_LostFocus(object sender, RoutedEventArgs e)
         {
             // inputBuff holds the last text that passed the checks, not the text shown now.
-            // TextCheck rounds, clamps and sets Value. When the check passes, the line below sets
-            // Value again from the unrounded text.
-            if (TextCheck(inputBuff))
-            {
-                //显示最后输入的数值
-                this.Value = Convert.ToDecimal(inputBuff);
-            }
+            // TextCheck rounds, clamps and sets Value from it.
+            //显示最后输入的数值
+            TextCheck(inputBuff);
         }
         #endregion
         #endregion
@@ -193,12 +189,12 @@ namespace PRILEREN.PublicFunction
             int offset = change[0].Offset;
             if (change[0].AddedLength > 0)
             {
-                double num = 0;
+                decimal num = 0;
                 if ((Maximum < 0))
                 {
                     // With Maximum below zero, only the lower limit is tested while typing. A lone
                     // "-" is kept below so a negative number can be typed.
-                    if (!double.TryParse(Text, out num) || Text.Contains(" ") || Text.Contains(",")
+                    if (!decimal.TryParse(Text, out num) || Text.Contains(" ") || Text.Contains(",")
                     || Convert.ToDecimal(Text) < Minimum)
                     {
                         if (Text != "-")
@@ -212,7 +208,7 @@ namespace PRILEREN.PublicFunction
                 {
                     // With Minimum above zero, only the upper limit is tested while typing, so
                     // partial numbers below Minimum can be typed.
-                    if (!double.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
+                    if (!decimal.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
                     Text.Contains(" ") || Text.Contains(","))
                     {
                         Text = Text.Remove(offset, change[0].AddedLength);
@@ -222,7 +218,7 @@ namespace PRILEREN.PublicFunction
                 else
                 {
                     // When the range spans zero, both limits are tested on every insertion.
-                    if (!double.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
+                    if (!decimal.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
                     Text.Contains(" ") || Text.Contains(",") || Convert.ToDecimal(Text) < Minimum)
                     {
                         if (Text != "-")
@@ -353,10 +349,11 @@ namespace PRILEREN.PublicFunction
         {
             base.OnMouseWheel(e);
             isSend = true;
-            if (!Text.Equals("") && !Text.Equals("-") && !Text.Contains(" "))
+            decimal textNum;
+            if (!Text.Equals("") && !Text.Equals("-") && !Text.Contains(" ") && decimal.TryParse(Text, out textNum))
             {
-                // Convert.ToDecimal throws on text such as "." or "-.".
-                this.Value = Convert.ToDecimal(this.Text);//文本内容数值
+                // Text such as "." or "-." is no number, so it is skipped like an empty box.
+                this.Value = textNum;//文本内容数值
                 #region 增量
                 //在数据是正常的数值时
                 if (Value <= this.Maximum && Value >= this.Minimum)
@@ -422,10 +419,11 @@ namespace PRILEREN.PublicFunction
             {
                 isSend = true;
                 //常理性数据值
-                if ((!Text.Equals("") && !Text.Equals("-") && !Text.Contains(" ")))
+                decimal textNum;
+                if ((!Text.Equals("") && !Text.Equals("-") && !Text.Contains(" ") && decimal.TryParse(Text, out textNum)))
                 {
                     //文本框数值
-                    this.Value = Convert.ToDecimal(Text);
+                    this.Value = textNum;
                     //在数据是正常的数值时
                     if (Value <= Maximum && Value >= Minimum)
                     {
