@@ -62,9 +62,9 @@ namespace PRILEREN.ParaUserControl
                 // Writing Text back here raises TextChanged again; the second pass finds no spaces
                 // and sends once more.
                 sendTextBox.Text = sendTextBox.Text.Replace(" ", "");
-                // An empty box or a lone minus sign is an unfinished entry and cannot be parsed,
-                // so nothing is sent until a number is typed.
-                if (!sendTextBox.Text.Equals("") && !sendTextBox.Text.Equals("-"))
+                // An empty box, a lone minus sign or a lone point is an unfinished entry and cannot
+                // be parsed, so nothing is sent until a number is typed.
+                if (!sendTextBox.Text.Equals("") && !sendTextBox.Text.Equals("-") && decimal.TryParse(sendTextBox.Text, out _))
                 {
                     int Tag = Convert.ToInt32(this.Tag);
                     // Values outside the box's own Minimum and Maximum are ignored rather than
@@ -159,10 +159,12 @@ namespace PRILEREN.ParaUserControl
                                     // 255, so the box Minimum and Maximum must keep gain times 10
                                     // inside that range.
                                     byte value = Convert.ToByte(Convert.ToDecimal(sendTextBox.Text) * 10);
-                                    // Setting the slider raises SliderBoostGain_ValueChanged,
-                                    // which rewrites this box with one decimal and queues the same
-                                    // gain a second time.
+                                    // isInit is cleared while the slider follows the box, so
+                                    // SliderBoostGain_ValueChanged neither rewrites this box
+                                    // mid-entry nor queues the same gain a second time.
+                                    isInit = false;
                                     PRILEREN_DeviceFlow_SliderBoostGain.Value = Convert.ToDouble(sendTextBox.Text) * 10;
+                                    isInit = true;
                                     Data_Return x = PRILEREN_DeviceFlow_BoostInterface_Order.Set_Output_BoostBoost(this, paraentBoostInterface.paraentDeviceFlow.addr, PRILEREN_DeviceFlow_UserControl.select, ChNo, value, paraentBoostInterface.paraentDeviceFlow);
                                     if (PRILEREN_DeviceFlow_UserControl.select != 0 && paraentBoostInterface.paraentDeviceFlow.addr == 255 || paraentBoostInterface.paraentDeviceFlow.addr >= 1 && paraentBoostInterface.paraentDeviceFlow.addr <= 254)
                                     {
@@ -246,7 +248,7 @@ namespace PRILEREN.ParaUserControl
         private void PRILEREN_DeviceFlow_TextBoxBoost_KeyDown(object sender, KeyEventArgs e)
         {
             PublicFuntion_NumericTextBox sendTextBox = sender as PublicFuntion_NumericTextBox;
-            if (e.Key == Key.Return && !sendTextBox.Text.Equals("") && !sendTextBox.Text.Equals("-") && !sendTextBox.Text.Contains(" "))
+            if (e.Key == Key.Return && !sendTextBox.Text.Equals("") && !sendTextBox.Text.Equals("-") && !sendTextBox.Text.Contains(" ") && decimal.TryParse(sendTextBox.Text, out _))
             {
                 int Tag = Convert.ToInt32(this.Tag);
                 if (Convert.ToDecimal(sendTextBox.Text) >= sendTextBox.Minimum && Convert.ToDecimal(sendTextBox.Text) <= sendTextBox.Maximum)

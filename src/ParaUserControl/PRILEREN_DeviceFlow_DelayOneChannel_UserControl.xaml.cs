@@ -48,8 +48,8 @@ namespace PRILEREN.ParaUserControl
                 if (setTextBox.isSend)
                 {
                     // Skips the partial entries a user types on the way to a number, such as empty
-                    // text or a lone minus sign, before parsing.
-                    if (!setTextBox.Text.Equals("")&&!setTextBox.Text.Equals("-")&&!setTextBox.Text.Contains(" "))
+                    // text, a lone minus sign or a lone point, before parsing.
+                    if (!setTextBox.Text.Equals("")&&!setTextBox.Text.Equals("-")&&!setTextBox.Text.Contains(" ")&&decimal.TryParse(setTextBox.Text, out _))
                     {
                         // Values outside the box's own Minimum and Maximum are ignored rather than
                         // clamped, so nothing is sent for them.
@@ -132,7 +132,7 @@ namespace PRILEREN.ParaUserControl
             PublicFuntion_NumericTextBox setTextBox = sender as PublicFuntion_NumericTextBox;
             if (e.Key == Key.Return)
             {
-                if (!setTextBox.Text.Equals("") && !setTextBox.Text.Equals("-") && !setTextBox.Text.Contains(" "))
+                if (!setTextBox.Text.Equals("") && !setTextBox.Text.Equals("-") && !setTextBox.Text.Contains(" ") && decimal.TryParse(setTextBox.Text, out _))
                 {
                     if ((Convert.ToDecimal(setTextBox.Text) >= setTextBox.Minimum) && (Convert.ToDecimal(setTextBox.Text) <= setTextBox.Maximum))
                     {

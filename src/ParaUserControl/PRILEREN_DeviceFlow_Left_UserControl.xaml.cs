@@ -149,20 +149,21 @@ namespace PRILEREN.ParaUserControl
         private void Gain_TextChanged(object sender, TextChangedEventArgs e)
         {
             PublicFunction.PublicFuntion_NumericTextBox textBox = sender as PublicFunction.PublicFuntion_NumericTextBox;
-            // Skips empty, "-" or spaced text before Convert.ToDecimal, which would throw on those
-            // partial inputs. It sends only when the value is within the box's Minimum and
-            // Maximum.
-            if (isInit && textBox.isSend && !textBox.Text.Equals("") && !textBox.Text.Equals("-") && !textBox.Text.Contains(" ") && Convert.ToDecimal(textBox.Text) >= textBox.Minimum && Convert.ToDecimal(textBox.Text) <= textBox.Maximum)
+            // Skips empty, "-", spaced or otherwise unparsable text such as "." before
+            // Convert.ToDecimal, which would throw on those partial inputs. It sends only when the
+            // value is within the box's Minimum and Maximum.
+            if (isInit && textBox.isSend && !textBox.Text.Equals("") && !textBox.Text.Equals("-") && !textBox.Text.Contains(" ") && decimal.TryParse(textBox.Text, out _) && Convert.ToDecimal(textBox.Text) >= textBox.Minimum && Convert.ToDecimal(textBox.Text) <= textBox.Maximum)
             {
                 UInt16 channel_number = (UInt16)Convert.ToInt32(textBox.Tag.ToString());
                 // Turns the value back to tenths. For example, "-3.5" becomes -35. Digits past one
                 // decimal are truncated toward zero by the cast.
                 Int16 gain = (Int16)(Convert.ToDecimal(textBox.Text) * 10);
+                // isInit is cleared while the slider follows the box, so Slider_ValueChanged does
+                // not write the text back mid-entry and raise this handler a second time.
+                isInit = false;
                 switch (channel_number)
                 {
                     case 0:
-                        // Setting the slider raises Slider_ValueChanged, which writes the text
-                        // back in one-decimal form.
                         PRILEREN_DeviceFlow_Left_SliderChannelOne.Value = gain;
                         break;
                     case 1:
@@ -175,6 +176,7 @@ namespace PRILEREN.ParaUserControl
                         PRILEREN_DeviceFlow_Left_SliderChannelFore.Value = gain;
                         break;
                 }
+                isInit = true;
                 Data_Return data_Return = PRILEREN_DeviceFlow_Left_Order.Set_Output_Gain(this,
                     paraentDeviceFlow.addr, PRILEREN_DeviceFlow_UserControl.select, channel_number, gain, paraentDeviceFlow);
                 if ((PRILEREN_DeviceFlow_UserControl.select != 0 && paraentDeviceFlow.addr == 255) || (paraentDeviceFlow.addr >= 1 && paraentDeviceFlow.addr <= 254))
@@ -194,6 +196,7 @@ namespace PRILEREN.ParaUserControl
             if (e.Key == Key.Enter&&!textBox.Text.Equals("")
                                   &&!textBox.Text.Equals("-")
                                   && !textBox.Text.Contains(" ")
+                                  && decimal.TryParse(textBox.Text, out _)
                                   && Convert.ToDecimal(textBox.Text) >= textBox.Minimum
                                   && Convert.ToDecimal(textBox.Text) <= textBox.Maximum)
             {

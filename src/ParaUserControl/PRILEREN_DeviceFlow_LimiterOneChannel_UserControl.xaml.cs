@@ -28,7 +28,7 @@ namespace PRILEREN.ParaUserControl
         #region ....
 
         [System.Runtime.InteropServices.DllImport("kernel32.dll")]
-        public static extern bool SetProcessWorkingSetSize(IntPtr proc, int min, int max);
+        public static extern bool SetProcessWorkingSetSize(IntPtr proc, IntPtr min, IntPtr max);
 
         /// <summary>
         /// This forces a blocking collection, waits for finalizers, and then asks Windows to trim
@@ -40,7 +40,7 @@ namespace PRILEREN.ParaUserControl
             GC.WaitForPendingFinalizers();
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
-                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
+                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, (IntPtr)(-1), (IntPtr)(-1));
             }
         }
 
@@ -222,14 +222,12 @@ namespace PRILEREN.ParaUserControl
                     else if (x1 > graphCanvas.ActualWidth - 15)
                         x1 = graphCanvas.ActualWidth - 15;
 
-                    // This uses 96 where the drawing uses 92, so the threshold read back from a
-                    // thumb position differs slightly from the position that SetGraphAllLine draws
-                    // for it.
-                    double dBThreshold = (-80 + (x1 + 15) * 96 / graphCanvas.ActualWidth);
+                    // The same 92 dB span as SetGraphAllLine, so the thumb stays under the cursor.
+                    double dBThreshold = (-80 + (x1 + 15) * 92 / graphCanvas.ActualWidth);
 
-                    // The value is rounded to one decimal through a "f1" string, then scaled to
-                    // tenths of a dB before the cast to Int16.
-                    Int16 thresholdTemp = (Int16)((Convert.ToDouble(dBThreshold.ToString("f1")) * 10));
+                    // The value is rounded to whole dB through a "f0" string, as the threshold box
+                    // shows and sends it, then scaled to tenths of a dB before the cast to Int16.
+                    Int16 thresholdTemp = (Int16)((Convert.ToDouble(dBThreshold.ToString("f0")) * 10));
 
 
                     // The result is clamped to the slider range of -800 to 120, which is -80.0 to
@@ -255,7 +253,7 @@ namespace PRILEREN.ParaUserControl
                     // The drag height is read as the output dB below the top, and the remainder is
                     // the output rise above the threshold point. The ratio is the input span
                     // divided by that rise.
-                    double dBRatioTemp = 12 - (Convert.ToDouble(dspData.Threshold) / 10) - ((y1 + 15) * 96 / graphCanvas.ActualHeight);
+                    double dBRatioTemp = 12 - (Convert.ToDouble(dspData.Threshold) / 10) - ((y1 + 15) * 92 / graphCanvas.ActualHeight);
 
                     // A rise of zero or less would divide by zero or go negative, so it is pinned
                     // to the 100:1 maximum.
@@ -298,8 +296,8 @@ namespace PRILEREN.ParaUserControl
 
         /// <summary>
         /// Edits only go to the device after initialisation and when the box's isSend flag is set.
-        /// Empty, lone "-" and space-containing text is ignored, and values outside the box's
-        /// Minimum and Maximum are dropped without a message.
+        /// Empty, lone "-", space-containing and unparsable text is ignored, and values outside the
+        /// box's Minimum and Maximum are dropped without a message.
         /// </summary>
         private void TextChange(object sender, TextChangedEventArgs e)
         {
@@ -307,7 +305,7 @@ namespace PRILEREN.ParaUserControl
 
             if (isInit && tb.isSend)
             {
-                if (!tb.Text.Equals("") && !tb.Text.Equals("-") && !tb.Text.Contains(" "))
+                if (!tb.Text.Equals("") && !tb.Text.Equals("-") && !tb.Text.Contains(" ") && decimal.TryParse(tb.Text, out _))
                 {
                     Int32 ch = Convert.ToInt32(this.Tag);
                     if (Convert.ToDecimal(tb.Text) >= tb.Minimum && Convert.ToDecimal(tb.Text) <= tb.Maximum)
@@ -386,7 +384,7 @@ namespace PRILEREN.ParaUserControl
             PublicFuntion_NumericTextBox tb = sender as PublicFuntion_NumericTextBox;
             if (e.Key == Key.Return)
             {
-                if (!tb.Text.Equals("") && !tb.Text.Equals("-") && !tb.Text.Contains(" "))
+                if (!tb.Text.Equals("") && !tb.Text.Equals("-") && !tb.Text.Contains(" ") && decimal.TryParse(tb.Text, out _))
                 {
                     Int32 ch = Convert.ToInt32(this.Tag);
                     if (Convert.ToDecimal(tb.Text) >= tb.Minimum && Convert.ToDecimal(tb.Text) <= tb.Maximum)

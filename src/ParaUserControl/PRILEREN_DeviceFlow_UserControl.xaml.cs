@@ -86,9 +86,8 @@ namespace PRILEREN.ParaUserControl
             {
                 PRILEREN_DeviceFlow_CmbBox_Id.Text = temp_SystemSetting.Device_ID.ToString();
                 PRILEREN_DeviceFlow_TextBox_Tag.Text = PublicFuntion_Common.BysteToString(temp_SystemSetting.name);
-                // A preset number of 1 or less shows "None". Preset n uses slot n-1 of
-                // Preset_Info.
-                if (temp_Preset.Preset_Current > 1)
+                // Preset number 0 shows "None". Preset n uses slot n-1 of Preset_Info.
+                if (temp_Preset.Preset_Current > 0)
                 {
                     PRILEREN_DeviceFlow_Lable_Preset.Text = temp_Preset.Preset_Current +" "+ PublicFuntion_Common.BysteToString(temp_Preset.Preset_Info[temp_Preset.Preset_Current - 1].Name);
                 }

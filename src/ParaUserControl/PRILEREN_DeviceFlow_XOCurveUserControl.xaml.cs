@@ -19,7 +19,7 @@ namespace PRILEREN.ParaUserControl
 		/// which asks Windows to trim the working set.
 		/// </summary>
 		[DllImport("kernel32.dll", EntryPoint="SetProcessWorkingSetSize")]
-		public static extern bool SetProcessWorkingSetSize(IntPtr proc, int min, int max);
+		public static extern bool SetProcessWorkingSetSize(IntPtr proc, IntPtr min, IntPtr max);
 
 		/// <summary>
 		/// Forces a full collection and runs pending finalizers first, so trimming the working set
@@ -32,7 +32,7 @@ namespace PRILEREN.ParaUserControl
 			// SetProcessWorkingSetSize exists only on NT-family Windows.
 			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
 			{
-				SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, -1, -1);
+				SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, (IntPtr)(-1), (IntPtr)(-1));
 			}
 		}
 
@@ -262,15 +262,15 @@ namespace PRILEREN.ParaUserControl
 
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
-			// The shared thumb style is applied only to thumbs that already carry a style.
+			// The shared thumb style is applied to the thumbs created without a style.
 			// FindResource throws if the key cannot be found.
 			for (int i = 0; i < 4; i++)
 			{
-				if (XOlist[i].hp.thumbPoint.Style != null)
+				if (XOlist[i].hp.thumbPoint.Style == null)
 				{
 					XOlist[i].hp.thumbPoint.Style = (Style)XOlist[i].hp.thumbPoint.FindResource("PRILEREN_Public_Style_Thumb");
 				}
-				if (XOlist[i].lp.thumbPoint.Style != null)
+				if (XOlist[i].lp.thumbPoint.Style == null)
 				{
 					XOlist[i].lp.thumbPoint.Style = (Style)XOlist[i].lp.thumbPoint.FindResource("PRILEREN_Public_Style_Thumb");
 				}
@@ -473,7 +473,7 @@ namespace PRILEREN.ParaUserControl
 						// The fill path starts at the bottom-left corner and ends at the
 						// bottom-right corner. Together with the curve points this closes the area
 						// under the response.
-						XOlist[j].LineSegment_connectorZLine.StartPoint = new Point(0.0, ActualHeight);
+						XOlist[j].LineSegment_connectorZLine.StartPoint = new Point(0.0, graphCanvas.ActualHeight);
 						XOlist[j].LineSegment_connectorOLine.StartPoint = new Point(0.0, num2);
 						continue;
 					}

@@ -219,7 +219,7 @@ namespace PRILEREN.ParaUserControl
                 // decides the real state, and a later table refresh updates the binding.
                 if (lockbtn.IsChecked == true)
                 {
-                    //参数1：调用的类型(0=>锁机面板中调用，1=>左侧栏点击左上角小锁时调用);参数2：对下一步进行锁定或解锁( 1=>锁定，0=>解锁 );参数3：单个机器地址/全部机器，参数4：0=>addr比从0起始，1=>addr从1起始;
+                    //参数1：调用的类型(0=>锁机面板中调用，1=>左侧栏点击左上角小锁时调用);参数2：对下一步进行锁定或解锁( 1=>锁定，0=>解锁 );参数3：单个机器地址/全部机器，参数4：模式列表的初始选项(0=>单台设备);
                     lockWd = new ParaWindows.PRILEREN_MainTools_LockDevice_Window(1, 0, bufid, 0);
                     lockbtn.SetCurrentValue(ToggleButton.IsCheckedProperty, false);
                 }
@@ -389,8 +389,12 @@ namespace PRILEREN.ParaUserControl
             {
                 ListBox ibu_b = sender as ListBox;
                 System.Data.DataRowView dvbuff = (System.Data.DataRowView)ibu_b.SelectedItem;
-                // The selected row's ID column is one-based, the same as the button Tags.
-                this.selectID = Convert.ToInt32(dvbuff["ID"].ToString());
+                // The selected row's ID column is one-based, the same as the button Tags. A
+                // cleared selection has no row and keeps the last ID.
+                if (dvbuff != null)
+                {
+                    this.selectID = Convert.ToInt32(dvbuff["ID"].ToString());
+                }
             }
         }
 

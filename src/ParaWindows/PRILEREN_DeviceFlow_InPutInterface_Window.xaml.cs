@@ -259,9 +259,10 @@ namespace PRILEREN.ParaWindows
         {
             PublicFuntion_NumericTextBox tag = sender as PublicFuntion_NumericTextBox;
             // The text is checked before anything is converted. It must not be empty, a lone "-"
-            // or hold a space, so that Convert.ToDecimal does not throw on partial input while the
-            // user is typing. Values outside Minimum..Maximum are dropped without sending.
-            if (isInit == true && tag.isSend == true && !tag.Text.Equals("") && !tag.Text.Equals("-") && !tag.Text.Contains(" ")
+            // or hold a space, and must parse, so that Convert.ToDecimal does not throw on partial
+            // input while the user is typing. Values outside Minimum..Maximum are dropped without
+            // sending.
+            if (isInit == true && tag.isSend == true && !tag.Text.Equals("") && !tag.Text.Equals("-") && !tag.Text.Contains(" ") && decimal.TryParse(tag.Text, out _)
                 && Convert.ToDecimal(tag.Text) >= tag.Minimum && Convert.ToDecimal(tag.Text) <= tag.Maximum)
             {
                 Data_Return paraReturn;
@@ -281,11 +282,13 @@ namespace PRILEREN.ParaWindows
                         }
                         break;
                     case "PRILEREN_DeviceFlow_Input_GenGain":
-                        // The dB text becomes tenths. For example, "-12.5" becomes -125. Moving
-                        // the slider here raises GenGain_ValueChanged, which writes the same value
-                        // back to this text box.
+                        // The dB text becomes tenths. For example, "-12.5" becomes -125. isInit is
+                        // cleared while the slider follows, so GenGain_ValueChanged does not write
+                        // the value back to this text box mid-entry.
                         short gain = (short)(Convert.ToDecimal(tag.Text) * 10);
+                        isInit = false;
                         PRILEREN_DeviceFlow_Input_GenSliderGain.Value = gain;
+                        isInit = true;
                         paraReturn_R = PRILEREN_DeviceFlow_InPutInterface_Order.Set_Gen_Gain(this,paraentDeviceFlow.addr, PRILEREN_DeviceFlow_UserControl.select
                             , gain, paraentDeviceFlow);
                         if ((PRILEREN_DeviceFlow_UserControl.select != 0 && paraentDeviceFlow.addr == 0xFF) || (paraentDeviceFlow.addr >= 1 && paraentDeviceFlow.addr <= 254))
@@ -304,7 +307,7 @@ namespace PRILEREN.ParaWindows
         {
             PublicFuntion_NumericTextBox tag = sender as PublicFuntion_NumericTextBox;
 
-            if (this.isInit == true && e.Key == Key.Enter && !tag.Text.Equals("") && !tag.Text.Equals("-") && !tag.Text.Contains(" ")
+            if (this.isInit == true && e.Key == Key.Enter && !tag.Text.Equals("") && !tag.Text.Equals("-") && !tag.Text.Contains(" ") && decimal.TryParse(tag.Text, out _)
                 && Convert.ToDecimal(tag.Text) >= tag.Minimum && Convert.ToDecimal(tag.Text) <= tag.Maximum)
             {
                 Data_Return paraReturn;
