@@ -19,6 +19,11 @@ namespace PRILEREN.ParaWindows
         /// thread, whichever acts first.
         /// </summary>
         private bool IsOutTime = true;//超时
+        /// <summary>
+        /// Counts the pastes, so a timer thread left from an earlier paste knows a later one owns
+        /// the overlay and the flag.
+        /// </summary>
+        private int pasteNum = 0;
 
         public PRILEREN_MainTools_CopyAndPasteDevice_Window()
         {
@@ -76,7 +81,6 @@ namespace PRILEREN.ParaWindows
             if (PRILEREN_MainTools_CopyDevice_CboSourceID.SelectedValue == null || PRILEREN_MainTools_CopyDevice_CboDestinationID.SelectedValue == null)
                 return;
 
-            PRILEREN_MainTools_CopyDevice_GridOcclusion.Visibility = Visibility.Visible;
             int source = Convert.ToInt32(PRILEREN_MainTools_CopyDevice_CboSourceID.SelectedValue.ToString());
             int destination = Convert.ToInt32(PRILEREN_MainTools_CopyDevice_CboDestinationID.SelectedValue.ToString());
 
@@ -84,17 +88,18 @@ namespace PRILEREN.ParaWindows
             PRILEREN_DeviceFlow_UserControl destinationDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[destination - 1]["PRILEREN_DeviceFlow"];
 
 
-            // A destination whose Lock equals 1 is skipped without any message, but the overlay
-            // opened above stays visible.
+            // A destination whose Lock equals 1 is skipped without any message, and the overlay
+            // is shown only for a paste that is sent.
             if (!destinationDevice.deviceAllInfor.SystemInfo_Storage.SystemSetting.Lock.Equals((ushort)1))
             {
-                
+                PRILEREN_MainTools_CopyDevice_GridOcclusion.Visibility = Visibility.Visible;
                 PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Paster_Device(this,(byte)destination,PRILEREN_DeviceFlow_UserControl.select, (byte)source));
                 // The flag is reset before the timer thread starts, so a new paste cannot inherit
                 // a cleared flag from an earlier one.
                 IsOutTime = true;
+                pasteNum++;
                 Thread newTimeOutRetryThread = new Thread(TimeOutFun);
-                newTimeOutRetryThread.Start();
+                newTimeOutRetryThread.Start(pasteNum);
 
 
             }
@@ -121,13 +126,18 @@ namespace PRILEREN.ParaWindows
 
         /// <summary>
         /// Waits 10 seconds, then hides the overlay; if no reply has arrived by then, clears the
-        /// flag and shows the timeout message, which also ends the loop.
+        /// flag and shows the timeout message, which also ends the loop. A thread whose paste was
+        /// followed by another one ends without touching either.
         /// </summary>
-        public void TimeOutFun()
+        public void TimeOutFun(object paste)
         {
             while(IsOutTime)   //10sec
             {
                 Thread.Sleep(10000);
+                if (!paste.Equals(pasteNum))
+                {
+                    return;
+                }
                 TimeOutCall();
                 if(IsOutTime)
                 {

@@ -109,6 +109,8 @@ namespace PRILEREN.ParaWindows
                             PRILEREN_MainTools_Preset.Items.Add(i + "        " + PublicFuntion_Common.BysteToString(preset.Preset_Info[i].Name));
                         }
                     }
+                    // The rebuilt list starts on its first preset, as on load, so Save has one.
+                    PRILEREN_MainTools_Preset.SelectedIndex = 0;
                     break;
                 default:
                     break;
@@ -151,6 +153,11 @@ namespace PRILEREN.ParaWindows
 
                 if ((fileStream = sfd.OpenFile()) != null)
                 {
+                    // A path chosen before is closed, so its file is not left open.
+                    if (stremwrite != null)
+                    {
+                        stremwrite.Close();
+                    }
                     //再创建一个流存储空间  
                     stremwrite = new StreamWriter(fileStream);
                     PRILEREN_MainTools_directories_text.Text = FilePath;
@@ -162,6 +169,9 @@ namespace PRILEREN.ParaWindows
         private void PRILEREN_MainTools_Save_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             SendList.Clear();
+            // With no device online the ID list is empty and there is nothing to export.
+            if (PRILEREN_MainTools_DeviceID.SelectedValue == null)
+                return;
             if (stremwrite != null)
             {
                 int selectindex = Convert.ToInt32(PRILEREN_MainTools_DeviceID.SelectedValue.ToString());

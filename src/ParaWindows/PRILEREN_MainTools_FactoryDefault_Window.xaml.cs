@@ -167,10 +167,12 @@ namespace PRILEREN.ParaWindows
                         }
                     }
                 }
-                // The timer starts only when at least one request was sent. With zero requests,
-                // nothing waits.
+                // The overlay and the timer start only when at least one request was sent, as in
+                // the single mode. With zero requests, nothing waits.
                 if (sendPackNum > 0)
                 {
+                    PRILEREN_MainTools_Factory_GridOcclusion.Visibility = System.Windows.Visibility.Visible;
+                    IsOutTime = true;
                     Thread _worker = new Thread(new ThreadStart(this.TimeOutFun));
                     _worker.Start();
                 }
@@ -194,6 +196,8 @@ namespace PRILEREN.ParaWindows
                 }
                 if (sendPackNum > 0)
                 {
+                    PRILEREN_MainTools_Factory_GridOcclusion.Visibility = System.Windows.Visibility.Visible;
+                    IsOutTime = true;
                     Thread _worker = new Thread(new ThreadStart(this.TimeOutFun));
                     _worker.Start();
                 }

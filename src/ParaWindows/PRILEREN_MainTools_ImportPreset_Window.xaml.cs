@@ -93,8 +93,8 @@ namespace PRILEREN.ParaWindows
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 path = dialog.FileName.ToString();
-                // Each line must decode to at least 64 bytes, because the first 64 are copied out
-                // as the preset name shown in the list.
+                // The first 64 bytes of each line are copied out as the preset name shown in the
+                // list; a blank or shorter line, such as a trailing empty one, holds no preset.
                 reader = new StreamReader(path);
                 PRILEREN_MainTools_Import_Url.Text = path;
                 // A new file replaces the earlier list rather than adding to it, so list positions
@@ -105,6 +105,8 @@ namespace PRILEREN.ParaWindows
                 while ((line = reader.ReadLine()) != null)
                 {
                     byte[] dataBuff = PublicFuntion_Common.StrToHex3Bytes(line);
+                    if (dataBuff.Length < 64)
+                        continue;
                     dataBuffList.Add(dataBuff);
                     byte[] dataBuff2 = new byte[64];
                     for (int i = 0; i < 64; i++)
@@ -119,6 +121,9 @@ namespace PRILEREN.ParaWindows
         private void PRILEREN_MainTools_Save_Click(object sender, RoutedEventArgs e)
         {
             SendList.Clear();
+            // With no device online the device list is empty and there is nowhere to import to.
+            if (PRILEREN_MainTools_CboDevice.SelectedValue == null)
+                return;
             int did = Convert.ToInt32(PRILEREN_MainTools_CboDevice.SelectedValue.ToString());
             PRILEREN_DeviceFlow_UserControl device = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[did - 1]["PRILEREN_DeviceFlow"];
             // A unit whose Lock equals 1 is skipped without any message.
@@ -129,6 +134,9 @@ namespace PRILEREN.ParaWindows
                     if (PRILEREN_MainTools_CboMode.SelectedIndex == 0)
                     {
                         int index1 = PRILEREN_MainTools_OpenPreset.SelectedIndex;
+                        // Nothing is sent until both a file preset and a device slot are chosen.
+                        if (index1 < 0 || PRILEREN_MainTools_CboDevicePreset.SelectedValue == null)
+                            return;
                         // Device preset items look like "N        name"; the text before the first
                         // space is the 1-based slot number, so slot 3 is sent as index 2.
                         int index2 = Convert.ToInt32(PRILEREN_MainTools_CboDevicePreset.SelectedValue.ToString().Substring(0, PRILEREN_MainTools_CboDevicePreset.SelectedValue.ToString().IndexOf(' ')));

@@ -149,7 +149,9 @@ namespace PRILEREN.ParaWindows
                     if (PRILEREN_MainTools_LockDevice_Mode.SelectedValue.ToString().Equals("Single Device"))
                     {
                         // The ID list holds one-based device IDs as text, so row id - 1 is that
-                        // device; a null selection converts to 0 and row -1 then fails.
+                        // device. With no device online nothing is selected and nothing is sent.
+                        if (PRILEREN_MainTools_LockDevice_ID.SelectedValue == null)
+                            return;
                         byte id = Convert.ToByte(PRILEREN_MainTools_LockDevice_ID.SelectedValue);
 
                         PRILEREN_DeviceFlow_UserControl deviceFlow1 = (PRILEREN_DeviceFlow_UserControl)(PRILEREN_Main_Window.dtDevicesList.Rows[id - 1]["PRILEREN_DeviceFlow"]);

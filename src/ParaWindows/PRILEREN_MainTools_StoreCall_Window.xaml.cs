@@ -116,6 +116,9 @@ namespace PRILEREN.ParaWindows
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            // A device with no valid preset lists none, so there is nothing to call.
+            if (PRILEREN_MainTools_StoreCall_ListBox.SelectedItem == null)
+                return;
             PRILEREN_MainTools_StoreCall_GridOcclusion.Visibility = Visibility.Visible;
             DataRowView drvSelect = (DataRowView)PRILEREN_MainTools_StoreCall_ListBox.SelectedItem;
             // The preset number comes from the ID column, not from SelectedIndex, because invalid
