@@ -504,14 +504,9 @@ namespace PRILEREN.PublicFunction
         /// <param name="e"></param>
         protected override void OnKeyUp(KeyEventArgs e)
         {
-            // Releasing any key stores the text typed with it in inputBuff, to be applied when
-            // focus leaves.
+            // Releasing any key allows the current text to be stored in inputBuff again.
             base.OnKeyUp(e);
             isSend = true;
-            if (!Text.Equals("") && !Text.Equals("-") && !Text.Contains(" "))
-            {
-                inputBuff = Text;
-            }
         }
         #endregion
         #region 比较数据
