@@ -133,10 +133,10 @@ namespace PRILEREN.ParaUserControl
         private void TextChange(object sender, TextChangedEventArgs e)
         {
             PublicFuntion_NumericTextBox tb = sender as PublicFuntion_NumericTextBox;
-            // Empty text, a lone minus sign and text with spaces are skipped so Convert.ToDecimal
-            // does not throw while the user is still typing. tb.isSend lets the text box suppress
+            // Empty text, a lone minus sign, text with spaces and other unparsable text such as "."
+            // are skipped so Convert.ToDecimal does not throw while the user is still typing. tb.isSend lets the text box suppress
             // sending for a change.
-            if (isInit && tb.isSend && !tb.Text.Equals("") && !tb.Text.Equals("-") && !tb.Text.Contains(' '))
+            if (isInit && tb.isSend && !tb.Text.Equals("") && !tb.Text.Equals("-") && !tb.Text.Contains(' ') && decimal.TryParse(tb.Text, out _))
             {
                 int selectNo = Convert.ToInt32(this.Tag);
                 // Values outside the box's Minimum..Maximum are ignored without any message, so
@@ -213,7 +213,7 @@ namespace PRILEREN.ParaUserControl
 
             // Return commits the value even when isInit is false or isSend is off. It always
             // redraws the curve, unlike TextChange.
-            if (e.Key == Key.Return && !tb.Text.Equals("") && !tb.Text.Equals("-") && !tb.Text.Contains(' '))
+            if (e.Key == Key.Return && !tb.Text.Equals("") && !tb.Text.Equals("-") && !tb.Text.Contains(' ') && decimal.TryParse(tb.Text, out _))
             {
                 int selectNo = Convert.ToInt32(this.Tag);
                 if (Convert.ToDecimal(tb.Text) >= tb.Minimum && Convert.ToDecimal(tb.Text) <= tb.Maximum)

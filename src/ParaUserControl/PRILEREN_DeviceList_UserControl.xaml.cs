@@ -304,7 +304,7 @@ namespace PRILEREN.ParaUserControl
             // TextChanged fires on every keystroke, so partial entries such as "" or "-" and
             // out-of-range values are filtered out; isSend can block sending while the value is
             // set from code.
-            if (isInit != false && chidTxb.isSend == true && !chidTxb.Text.Equals("") && !chidTxb.Text.Equals("-") && !chidTxb.Text.Contains(" ") && Convert.ToDecimal(chidTxb.Text) >= chidTxb.Minimum && Convert.ToDecimal(chidTxb.Text) <= chidTxb.Maximum)
+            if (isInit != false && chidTxb.isSend == true && !chidTxb.Text.Equals("") && !chidTxb.Text.Equals("-") && !chidTxb.Text.Contains(" ") && decimal.TryParse(chidTxb.Text, out _) && Convert.ToDecimal(chidTxb.Text) >= chidTxb.Minimum && Convert.ToDecimal(chidTxb.Text) <= chidTxb.Maximum)
             {
                 Byte addr = Convert.ToByte(chidTxb.Tag.ToString());
                 // Display units go to tenths, so 12.5 becomes 125; the cast drops anything finer
@@ -339,7 +339,7 @@ namespace PRILEREN.ParaUserControl
             PublicFuntion_NumericTextBox chidTxb = sender as PublicFuntion_NumericTextBox;
             // Pressing Enter resends the current gain without checking isInit or isSend, so the
             // same value can be sent again after TextChanged has already sent it.
-            if (e.Key == Key.Return && !chidTxb.Text.Equals("") && !chidTxb.Text.Equals("-") && !chidTxb.Text.Contains(" ") && Convert.ToDecimal(chidTxb.Text) >= chidTxb.Minimum && Convert.ToDecimal(chidTxb.Text) <= chidTxb.Maximum)
+            if (e.Key == Key.Return && !chidTxb.Text.Equals("") && !chidTxb.Text.Equals("-") && !chidTxb.Text.Contains(" ") && decimal.TryParse(chidTxb.Text, out _) && Convert.ToDecimal(chidTxb.Text) >= chidTxb.Minimum && Convert.ToDecimal(chidTxb.Text) <= chidTxb.Maximum)
                 {
                     Byte addr = Convert.ToByte(chidTxb.Tag.ToString());
                     Int16 chvalue = (Int16)(Convert.ToDecimal(chidTxb.Text) * 10);
