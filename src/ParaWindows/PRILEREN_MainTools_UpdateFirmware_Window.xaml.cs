@@ -111,17 +111,18 @@ namespace PRILEREN.ParaWindows
             open.InitialDirectory = System.Windows.Forms.Application.StartupPath + "\\PRILERENPresectFile";
             open.Filter = "bin文件(*.bin)|*.bin";
             open.FilterIndex = 1;
-            // A file whose name has no "firmware_V" before ".bin" carries no version, so it is
-            // dropped like a cancelled choice.
+            // A file whose name has no version between "firmware_V" and ".bin" is dropped like a
+            // cancelled choice.
             if (open.ShowDialog() == System.Windows.Forms.DialogResult.OK && open.SafeFileName.IndexOf("firmware_V") >= 0
-                && open.SafeFileName.IndexOf(".bin") >= open.SafeFileName.IndexOf("firmware_V") + 10)
+                && open.SafeFileName.IndexOf(".bin") > open.SafeFileName.IndexOf("firmware_V") + 10)
             {//目录不为空
                 // Cleared first so that if reading throws, no bytes from an earlier file remain.
                 byData = null;
                 localFilePath = open.FileName.ToString();//文件目录
                 PRILEREN_Tools_UpdateFirmware_SelectFileUrl.Text = localFilePath;
                 StringBuilder str = new StringBuilder();
-                // The 10-character "firmware_V" prefix is skipped. Example: "firmware_V123.bin" gives "123".
+                // The 10-character "firmware_V" prefix is skipped. Example: "firmware_V123.bin"
+                // gives "123".
                 string PresetVersion = open.SafeFileName.Substring(open.SafeFileName.IndexOf("firmware_V") + 10, open.SafeFileName.IndexOf(".bin") - open.SafeFileName.IndexOf("firmware_V") - 10);
                 // Each character is one version part, joined by dots: "123" becomes "1.2.3" and is
                 // shown as "V1.2.3".
