@@ -200,7 +200,7 @@ namespace PRILEREN.PublicFunction
                     // With Maximum below zero, only the lower limit is tested while typing. The
                     // upper limit is left to TextCheck when focus leaves or Enter is pressed.
                     if (!decimal.TryParse(Text, out num) || Text.Contains(" ") || Text.Contains(",")
-                    || Convert.ToDecimal(Text) < Minimum)
+                    || num < Minimum)
                     {
                         // A lone "-" would fail the parse but has to stay, so a negative number
                         // can still be typed after it.
@@ -215,7 +215,7 @@ namespace PRILEREN.PublicFunction
                 {
                     // With Minimum above zero, only the upper limit is tested while typing.
                     // Otherwise typing "5" on the way to "50" with Minimum 10 would be refused.
-                    if (!decimal.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
+                    if (!decimal.TryParse(Text, out num) || num > Maximum ||
                     Text.Contains(" ") || Text.Contains(","))
                     {
                         // There is no "-" exception here, because a minus sign cannot lead to a
@@ -227,8 +227,8 @@ namespace PRILEREN.PublicFunction
                 else
                 {
                     // When the range spans zero, both limits are tested on every insertion.
-                    if (!decimal.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
-                    Text.Contains(" ") || Text.Contains(",") || Convert.ToDecimal(Text) < Minimum)
+                    if (!decimal.TryParse(Text, out num) || num > Maximum ||
+                    Text.Contains(" ") || Text.Contains(",") || num < Minimum)
                     {
                         if (Text != "-")
                         {

@@ -195,7 +195,7 @@ namespace PRILEREN.PublicFunction
                     // With Maximum below zero, only the lower limit is tested while typing. A lone
                     // "-" is kept below so a negative number can be typed.
                     if (!decimal.TryParse(Text, out num) || Text.Contains(" ") || Text.Contains(",")
-                    || Convert.ToDecimal(Text) < Minimum)
+                    || num < Minimum)
                     {
                         if (Text != "-")
                         {
@@ -208,7 +208,7 @@ namespace PRILEREN.PublicFunction
                 {
                     // With Minimum above zero, only the upper limit is tested while typing, so
                     // partial numbers below Minimum can be typed.
-                    if (!decimal.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
+                    if (!decimal.TryParse(Text, out num) || num > Maximum ||
                     Text.Contains(" ") || Text.Contains(","))
                     {
                         Text = Text.Remove(offset, change[0].AddedLength);
@@ -218,8 +218,8 @@ namespace PRILEREN.PublicFunction
                 else
                 {
                     // When the range spans zero, both limits are tested on every insertion.
-                    if (!decimal.TryParse(Text, out num) || Convert.ToDecimal(Text) > Maximum ||
-                    Text.Contains(" ") || Text.Contains(",") || Convert.ToDecimal(Text) < Minimum)
+                    if (!decimal.TryParse(Text, out num) || num > Maximum ||
+                    Text.Contains(" ") || Text.Contains(",") || num < Minimum)
                     {
                         if (Text != "-")
                         {
