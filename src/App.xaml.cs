@@ -1,5 +1,3 @@
-using System.Data.SqlClient;
-
 using System.Windows;
 using System.Windows.Controls;
 

@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Runtime.InteropServices;
-using System.Security.Policy;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -186,7 +185,7 @@ namespace PRILEREN
                     // The border reset for going offline is run through the Dispatcher, so it also
                     // works when this method is called off the UI thread. Invoke blocks until it
                     // has run.
-                    this.Dispatcher.Invoke((Delegate)delegate_ButtonRereshFun, ID);
+                    this.Dispatcher.Invoke(delegate_ButtonRereshFun, ID);
                     break;
             }
         }
@@ -214,7 +213,7 @@ namespace PRILEREN
         public void DemoRereshFun(int ID)
         {
             DemoRereshFunCallback delegate_DemoRereshFun = new DemoRereshFunCallback(DemoPressRereshFun);
-            this.Dispatcher.Invoke((Delegate)delegate_DemoRereshFun, ID);
+            this.Dispatcher.Invoke(delegate_DemoRereshFun, ID);
         }
 
         /// <summary>
@@ -225,14 +224,14 @@ namespace PRILEREN
         {
             report myRP = (report)e;
             ShowCallback delegate_ShowCall = new ShowCallback(ShowCallFun);
-            this.Dispatcher.Invoke((Delegate)delegate_ShowCall, myRP);
+            this.Dispatcher.Invoke(delegate_ShowCall, myRP);
         }
 
         private void usbHID_DataReceived(object sender, EventArgs e)
         {
             report myRP = (report)e;
             ShowCallback delegate_ShowCall = new ShowCallback(ShowCallFun);
-            this.Dispatcher.Invoke((Delegate)delegate_ShowCall, myRP);
+            this.Dispatcher.Invoke(delegate_ShowCall, myRP);
         }
 
         /// <summary>
@@ -263,11 +262,11 @@ namespace PRILEREN
 
             IsOnlineRereshFun(newID - 1, 0,false);
 
-            PRILEREN_DeviceList_UserControl.InitSystemInfoData((byte)((int)(newID - 1)),nowUser.deviceAllInfor);
+            PRILEREN_DeviceList_UserControl.InitSystemInfoData((byte)(newID - 1),nowUser.deviceAllInfor);
             // Bit newID - 1 of the select mask is set to match the old slot's AMP_Select. Bit
             // oldID - 1 is then always cleared. For example, moving ID 3 to ID 5 with selection
             // sets 0x10 and clears 0x04.
-            if ((bool)dtDevicesList.Rows[oldID - 1]["AMP_Select"].Equals(true))
+            if (dtDevicesList.Rows[oldID - 1]["AMP_Select"].Equals(true))
             {
                 dtDevicesList.Rows[newID - 1]["AMP_Select"] = true;
                 PRILEREN_DeviceFlow_UserControl.select = PRILEREN_DeviceFlow_UserControl.select | (uint)(1 << newID - 1);
@@ -458,12 +457,12 @@ namespace PRILEREN
                     {
                         // Children[i] is used as the button of column i, which relies on buttons
                         // having been added in column order.
-                        ToggleButton prileren_df = (ToggleButton)PRILEREN_Main_Id_Grid.Children[i];
-                        if (prileren_df.IsVisible)
+                        ToggleButton idButton = (ToggleButton)PRILEREN_Main_Id_Grid.Children[i];
+                        if (idButton.IsVisible)
                         {
                             if (type)
                             {
-                                prileren_df.IsChecked = false;
+                                idButton.IsChecked = false;
                             }
                             PRILEREN_Main_Id_Grid.ColumnDefinitions[i].Width = new GridLength(1, GridUnitType.Star);
                         }
@@ -477,12 +476,12 @@ namespace PRILEREN
                 {
                     for (i = 0; i < PRILEREN_Main_Id_Grid.ColumnDefinitions.Count; i++)
                     {
-                        ToggleButton prileren_df = (ToggleButton)PRILEREN_Main_Id_Grid.Children[i];
-                        if (prileren_df.IsVisible)
+                        ToggleButton idButton = (ToggleButton)PRILEREN_Main_Id_Grid.Children[i];
+                        if (idButton.IsVisible)
                         {
                             if (type)
                             {
-                                prileren_df.IsChecked = false;
+                                idButton.IsChecked = false;
                             }
                             PRILEREN_Main_Id_Grid.ColumnDefinitions[i].Width = new GridLength(100);
                         }
@@ -513,9 +512,9 @@ namespace PRILEREN
                 {
                     for (index = 0; index < PRILEREN_Main_Id_Grid.ColumnDefinitions.Count; index++)
                     {
-                        ToggleButton prileren_df = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
+                        ToggleButton idButton = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
 
-                        if ((prileren_df.IsChecked == false) && (prileren_df.IsVisible == true))
+                        if ((idButton.IsChecked == false) && (idButton.IsVisible == true))
                         {
                             PRILEREN_Main_Id_Grid.ColumnDefinitions[index].Width = new GridLength(1, GridUnitType.Star);
                         }
@@ -525,8 +524,8 @@ namespace PRILEREN
                 {
                     for (index = 0; index < PRILEREN_Main_Id_Grid.ColumnDefinitions.Count; index++)
                     {
-                        ToggleButton prileren_df = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
-                        if ((prileren_df.IsChecked == false) && (prileren_df.IsVisible == true))
+                        ToggleButton idButton = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
+                        if ((idButton.IsChecked == false) && (idButton.IsVisible == true))
                         {
                             PRILEREN_Main_Id_Grid.ColumnDefinitions[index].Width = new GridLength(100);
                         }
@@ -552,10 +551,10 @@ namespace PRILEREN
                 {
                     for (index = 0; index < PRILEREN_Main_Id_Grid.ColumnDefinitions.Count; index++)
                     {
-                        ToggleButton prileren_df = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
-                        if (prileren_df.IsVisible)
+                        ToggleButton idButton = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
+                        if (idButton.IsVisible)
                         {
-                            if ((prileren_df.IsChecked == false))
+                            if ((idButton.IsChecked == false))
                             {
                                 PRILEREN_Main_Id_Grid.ColumnDefinitions[index].Width = new GridLength(1, GridUnitType.Star);
                             }
@@ -567,10 +566,10 @@ namespace PRILEREN
                 {
                     for (index = 0; index < PRILEREN_Main_Id_Grid.ColumnDefinitions.Count; index++)
                     {
-                        ToggleButton prileren_df = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
-                        if (prileren_df.IsVisible)
+                        ToggleButton idButton = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
+                        if (idButton.IsVisible)
                         {
-                            if ((prileren_df.IsChecked == false))
+                            if ((idButton.IsChecked == false))
                             {
                                 PRILEREN_Main_Id_Grid.ColumnDefinitions[index].Width = new GridLength(100);
                             }
@@ -614,12 +613,12 @@ namespace PRILEREN
                 {
                     for (index = 0; index < PRILEREN_Main_Id_Grid.ColumnDefinitions.Count; index++)
                     {
-                        ToggleButton prileren_df = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
-                        if (prileren_df.IsVisible)
+                        ToggleButton idButton = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
+                        if (idButton.IsVisible)
                         {
                             if (id != index)
                             {
-                                prileren_df.IsChecked = false;
+                                idButton.IsChecked = false;
                             }
                             PRILEREN_Main_Id_Grid.ColumnDefinitions[index].Width = new GridLength(1, GridUnitType.Star);
                         }
@@ -629,12 +628,12 @@ namespace PRILEREN
                 {
                     for (index = 0; index < PRILEREN_Main_Id_Grid.ColumnDefinitions.Count; index++)
                     {
-                        ToggleButton prileren_df = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
-                        if (prileren_df.IsVisible)
+                        ToggleButton idButton = (ToggleButton)PRILEREN_Main_Id_Grid.Children[index];
+                        if (idButton.IsVisible)
                         {
                             if (id != index)
                             {
-                                prileren_df.IsChecked = false;
+                                idButton.IsChecked = false;
                             }
                             PRILEREN_Main_Id_Grid.ColumnDefinitions[index].Width = new GridLength(100);
                         }
@@ -1133,7 +1132,6 @@ namespace PRILEREN
                                 }
                             }
                         }
-                        int len1 = Marshal.SizeOf(typeof(Type_SysInfoSendType));
                         // The buffer, count and address are reset whether the CRC passed or not,
                         // so the next report is parsed as a fresh header.
                         ReivedBuff.Clear();
@@ -1405,7 +1403,7 @@ namespace PRILEREN
                     IsOnlineRereshFun(1, 0, true);
 
                     PRILEREN_DeviceFlow_UserControl dfUser = (PRILEREN_DeviceFlow_UserControl)dtDevicesList.Rows[1]["PRILEREN_DeviceFlow"];
-                    PRILEREN_DeviceList_UserControl.InitSystemInfoData((byte)1, dfUser.deviceAllInfor);
+                    PRILEREN_DeviceList_UserControl.InitSystemInfoData(1, dfUser.deviceAllInfor);
                 }
  
             }

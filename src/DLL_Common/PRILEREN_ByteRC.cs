@@ -278,7 +278,7 @@ namespace PRILEREN.DLL_Common
     /// <summary>
     /// 预设发送
     /// </summary>
-    public struct Type_Preset_Net_0ut
+    public struct Type_Preset_Net_Out
     {
         /// <summary>
         /// The 6-byte command packet comes first, then the preset.

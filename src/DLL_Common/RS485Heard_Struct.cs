@@ -11,17 +11,17 @@ namespace PRILEREN.DLL_Common
       /// </summary>
       public static byte[] SendUnicasttData(byte cmd, byte addr, byte pktCnt, uint select, byte[] sendData)
       {
-         Type_Header pWHeaderA = new Type_Header();
-         pWHeaderA.addr = addr;
-         pWHeaderA.fun = (byte)0;
-         pWHeaderA.Cmd = cmd;
-         pWHeaderA.PktCnt = pktCnt;
-         pWHeaderA.Select = select;
-         int len = Marshal.SizeOf(pWHeaderA);
+         Type_Header header = new Type_Header();
+         header.addr = addr;
+         header.fun = 0;
+         header.Cmd = cmd;
+         header.PktCnt = pktCnt;
+         header.Select = select;
+         int len = Marshal.SizeOf(header);
          // The +2 covers the checksum bytes appended below. For example, a 12-byte header and a
          // 10-byte payload give 24.
-         pWHeaderA.length = (ushort)(len + sendData.Length + 2);
-         byte[] sendHeard = PublicFuntion_Common.StructToBytes(pWHeaderA, len);
+         header.length = (ushort)(len + sendData.Length + 2);
+         byte[] sendHeard = PublicFuntion_Common.StructToBytes(header, len);
          byte[] sendSum = PublicFuntion_Common.MergerByteArray(sendHeard, sendData);
          ushort CRC = 0;
          for (int i = 0; i < sendSum.Length; i++)

@@ -48,9 +48,9 @@ namespace PRILEREN.DLL_Common
       }
       private void MonitorFun()
       {
-         int demoCnt = 0;
-         int demoCnt2 = 0;
-         int onLieCnt = 0;
+         int firstPassEnd = 0;
+         int offlineScanStart = 0;
+         int offlineScanCnt = 0;
          // Counts the slots out of 32 that are not visible online devices. Only a count that isn't
          // a multiple of 4 is cut to a quarter rounded up, e.g. 32-10=22 becomes 6; a count of 24
          // stays 24.
@@ -64,15 +64,15 @@ namespace PRILEREN.DLL_Common
 
             for (int i = 0; i < PRILEREN_Main_Window.dtDevicesList.Rows.Count; i++)
             {
-               // The first pass queries every row 20 ms apart. Reaching row 31 sets demoCnt to 31,
-               // which moves later passes to the branch below. With fewer than 32 rows, every pass
-               // stays a first pass.
-               if (demoCnt == 0)
+               // The first pass queries every row 20 ms apart. Reaching row 31 sets firstPassEnd to
+               // 31, which moves later passes to the branch below. With fewer than 32 rows, every
+               // pass stays a first pass.
+               if (firstPassEnd == 0)
                {
                   EnqueueTask(PRILEREN_Main_Order.Query_MonitorInfo((byte)(i + 1)));
                   if (i == 31)
                   {
-                     demoCnt = i;
+                     firstPassEnd = i;
                   }
                   Thread.Sleep(20);
                }
@@ -104,31 +104,31 @@ namespace PRILEREN.DLL_Common
                   else
                   {
                      // Hidden or offline rows are polled at most sleepCnt per pass, starting from
-                     // demoCnt2, so those addresses are scanned in rotating batches.
-                     if (i >= demoCnt2 && onLieCnt < sleepCnt)
+                     // offlineScanStart, so those addresses are scanned in rotating batches.
+                     if (i >= offlineScanStart && offlineScanCnt < sleepCnt)
                      {
                         Thread.Sleep(250 / (PRILEREN_DeviceFlow_UserControl.onlineVisibleNum + sleepCnt));
                         EnqueueTask2(PRILEREN_Main_Order.Query_MonitorInfo((byte)(i + 1)));
-                        onLieCnt = onLieCnt + 1;
-                        if (onLieCnt >= sleepCnt)
+                        offlineScanCnt = offlineScanCnt + 1;
+                        if (offlineScanCnt >= sleepCnt)
                         {
-                           demoCnt2 = i + 1;
+                           offlineScanStart = i + 1;
                         }
                      }
                   }
-                  // On the last row, a full batch makes the next pass resume at demoCnt2; a short
-                  // batch wraps the scan back to row 0. sleepCnt is recomputed because the visible
-                  // count may have changed.
+                  // On the last row, a full batch makes the next pass resume at offlineScanStart; a
+                  // short batch wraps the scan back to row 0. sleepCnt is recomputed because the
+                  // visible count may have changed.
                   if (i == (PRILEREN_Main_Window.dtDevicesList.Rows.Count - 1))
                   {
-                     if (onLieCnt >= sleepCnt)
+                     if (offlineScanCnt >= sleepCnt)
                      {
-                        onLieCnt = 0;
+                        offlineScanCnt = 0;
                      }
                      else
                      {
-                        onLieCnt = 0;
-                        demoCnt2 = 0;
+                        offlineScanCnt = 0;
+                        offlineScanStart = 0;
                      }
                      sleepCnt = 32 - PRILEREN_DeviceFlow_UserControl.onlineVisibleNum;
                      if (sleepCnt % 4 != 0)

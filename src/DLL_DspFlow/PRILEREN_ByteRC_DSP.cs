@@ -9,7 +9,7 @@ namespace PRILEREN.DLL_DspFlow
     public struct Type_CMDPacket
     {
         /// <summary>
-        /// Three UInt16: 6 bytes, placed ahead of the preset in Type_Preset_Net_0ut.
+        /// Three UInt16: 6 bytes, placed ahead of the preset in Type_Preset_Net_Out.
         /// </summary>
         public UInt16 X;
         public UInt16 Y;
