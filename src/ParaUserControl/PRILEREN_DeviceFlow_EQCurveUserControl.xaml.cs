@@ -266,7 +266,7 @@ namespace PRILEREN.ParaUserControl
                 for (int i = 0; i < 10; i+=1)
                 {
                     SetGraphOneLine(i,"EQ");
-                    this.EQList[i].thumbPoint.SetValue(Canvas.LeftProperty, (double)CalcXPos6(20, 30000, this.EQList[i].dspData.Fre) - 15);
+                    this.EQList[i].thumbPoint.SetValue(Canvas.LeftProperty, CalcXPos6(20, 30000, this.EQList[i].dspData.Fre) - 15);
                     // Inverse of the dB mapping: top = (H/8) * (24 - dB) / 6 - 15, so 0 dB puts
                     // the thumb centre at mid-height.
                     this.EQList[i].thumbPoint.SetValue(Canvas.TopProperty, this.graphCanvas.ActualHeight / 8 * (24 - Convert.ToDouble(this.EQList[i].dspData.Gain) / 10.0) / 6 -15);
@@ -409,7 +409,7 @@ namespace PRILEREN.ParaUserControl
             // only when isDrag is true.
             if (isDrag)
             { 
-            this.EQList[ch].thumbPoint.SetValue(Canvas.LeftProperty, (double)CalcXPos6(20, 30000, this.EQList[ch].dspData.Fre) - 15);
+            this.EQList[ch].thumbPoint.SetValue(Canvas.LeftProperty, CalcXPos6(20, 30000, this.EQList[ch].dspData.Fre) - 15);
             this.EQList[ch].thumbPoint.SetValue(Canvas.TopProperty, this.graphCanvas.ActualHeight / 8*(24- Convert.ToDouble(this.EQList[ch].dspData.Gain)/10.0)/6 -15 );
             }
 

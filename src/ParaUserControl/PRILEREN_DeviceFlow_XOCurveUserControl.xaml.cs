@@ -218,12 +218,12 @@ namespace PRILEREN.ParaUserControl
 				LabGrid.Children.Add(textBlock);
 				LabXList.Add(textBlock);
 			}
-			// StepHzValue returns the decade exponent, so num steps by 1, 10, 100, 1000 or 10000.
+			// StepHzValue returns the decade exponent, so i steps by 1, 10, 100, 1000 or 10000.
 			// For example 20,30..90,100,200..1000,2000..10000,20000,30000. The switch keeps only
 			// the marked frequencies as labels.
-			for (int num = 20; num <= 30000; num += (int)Math.Pow(10.0, StepHzValue(num)))
+			for (int i = 20; i <= 30000; i += (int)Math.Pow(10.0, StepHzValue(i)))
 			{
-				switch (num)
+				switch (i)
 				{
 				case 20:
 				case 50:
@@ -251,9 +251,9 @@ namespace PRILEREN.ParaUserControl
 					TextAlignment = TextAlignment.Center,
 					FontFamily = new FontFamily("Arial")
 				};
-				textBlock.Tag = num;
+				textBlock.Tag = i;
 				// Integer division, so 1000 shows as "1KHz" and 20000 shows as "20KHz".
-				textBlock.Text = ((num < 1000) ? (num + "Hz") : (num / 1000 + "KHz"));
+				textBlock.Text = ((i < 1000) ? (i + "Hz") : (i / 1000 + "KHz"));
 				LabYList.Add(textBlock);
 				LabGrid.Children.Add(textBlock);
 			}
@@ -313,9 +313,9 @@ namespace PRILEREN.ParaUserControl
 		/// </summary>
 		public double CalcXPos6(double sFreq, double eFreq, double freq)
 		{
-			double num = graphCanvas.ActualWidth / (Math.Log10(eFreq) - Math.Log10(sFreq));
-			double num2 = Math.Log10(freq) - Math.Log10(sFreq);
-			return num2 * num;
+			double dInter = graphCanvas.ActualWidth / (Math.Log10(eFreq) - Math.Log10(sFreq));
+			double val = Math.Log10(freq) - Math.Log10(sFreq);
+			return val * dInter;
 		}
 
 		/// <summary>
@@ -324,8 +324,8 @@ namespace PRILEREN.ParaUserControl
 		/// </summary>
 		public double CalcFreq6(double x, double sFreq, double eFreq)
 		{
-			double num = graphCanvas.ActualWidth / (Math.Log10(eFreq) - Math.Log10(sFreq));
-			return Math.Pow(10.0, (x + num * Math.Log10(sFreq)) / num);
+			double dInter = graphCanvas.ActualWidth / (Math.Log10(eFreq) - Math.Log10(sFreq));
+			return Math.Pow(10.0, (x + dInter * Math.Log10(sFreq)) / dInter);
 		}
 
 		/// <summary>
@@ -341,44 +341,42 @@ namespace PRILEREN.ParaUserControl
 				// so indexing stays in range.
 				for (int i = 0; i <= graphCanvas.ActualWidth; i++)
 				{
-					double num = 0.0;
-					double num3 = CalcFreq6(i, 20.0, 30000.0);
-					byte xOALL_Bypass = XOlist[n].bypassData.XOALL_Bypass;
-					if (!xOALL_Bypass.Equals((byte)1))
+					double val = 0.0;
+					double Freq = CalcFreq6(i, 20.0, 30000.0);
+					if (!XOlist[n].bypassData.XOALL_Bypass.Equals((byte)1))
 					{
-						xOALL_Bypass = XOlist[n].bypassData.HPF_Bypass;
-						if (!xOALL_Bypass.Equals((byte)1))
+						if (!XOlist[n].bypassData.HPF_Bypass.Equals((byte)1))
 						{
 							switch (XOlist[n].hp.dspData.Type_Method)
 							{
 							case 0:
-								num = DspCurve_Algorithm_Class.ButterWorthHighPassSetupGain(num3, XOlist[n].hp.dspData.Order_Pre_Order, 96000.0, XOlist[n].hp.dspData.Fre);
-								XOlist[n].hp.OneData.Add(num);
+								val = DspCurve_Algorithm_Class.ButterWorthHighPassSetupGain(Freq, XOlist[n].hp.dspData.Order_Pre_Order, 96000.0, XOlist[n].hp.dspData.Fre);
+								XOlist[n].hp.OneData.Add(val);
 								break;
 							case 1:
-								num = DspCurve_Algorithm_Class.BesselHighPassSetupGain(num3, XOlist[n].hp.dspData.Order_Pre_Order, 96000.0, XOlist[n].hp.dspData.Fre);
-								XOlist[n].hp.OneData.Add(num);
+								val = DspCurve_Algorithm_Class.BesselHighPassSetupGain(Freq, XOlist[n].hp.dspData.Order_Pre_Order, 96000.0, XOlist[n].hp.dspData.Fre);
+								XOlist[n].hp.OneData.Add(val);
 								break;
 							case 2:
-								num = DspCurve_Algorithm_Class.LinkwitzHighPassSetupGain(num3, XOlist[n].hp.dspData.Order_Pre_Order, 96000.0, XOlist[n].hp.dspData.Fre);
-								XOlist[n].hp.OneData.Add(num);
+								val = DspCurve_Algorithm_Class.LinkwitzHighPassSetupGain(Freq, XOlist[n].hp.dspData.Order_Pre_Order, 96000.0, XOlist[n].hp.dspData.Fre);
+								XOlist[n].hp.OneData.Add(val);
 								break;
 							case 3:
 								// Types 3 and 4 are fixed second- and fourth-order filters that
 								// use Q; Order_Pre_Order is ignored for them.
-								num = DspCurve_Algorithm_Class.QHighPassSetupGain(num3, 2, 96000.0, XOlist[n].hp.dspData.Fre, XOlist[n].hp.dspData.Q / 10.0);
-								XOlist[n].hp.OneData.Add(num);
+								val = DspCurve_Algorithm_Class.QHighPassSetupGain(Freq, 2, 96000.0, XOlist[n].hp.dspData.Fre, XOlist[n].hp.dspData.Q / 10.0);
+								XOlist[n].hp.OneData.Add(val);
 								break;
 							case 4:
-								num = DspCurve_Algorithm_Class.QHighPassSetupGain(num3, 4, 96000.0, XOlist[n].hp.dspData.Fre, XOlist[n].hp.dspData.Q / 10.0);
-								XOlist[n].hp.OneData.Add(num);
+								val = DspCurve_Algorithm_Class.QHighPassSetupGain(Freq, 4, 96000.0, XOlist[n].hp.dspData.Fre, XOlist[n].hp.dspData.Q / 10.0);
+								XOlist[n].hp.OneData.Add(val);
 								break;
 							}
 							continue;
 						}
 					}
-					num = 0.0;
-					XOlist[n].hp.OneData.Add(num);
+					val = 0.0;
+					XOlist[n].hp.OneData.Add(val);
 				}
 				return;
 			}
@@ -389,42 +387,40 @@ namespace PRILEREN.ParaUserControl
 			XOlist[n].lp.OneData.Clear();
 			for (int j = 0; j <= graphCanvas.ActualWidth; j++)
 			{
-				double num4 = 0.0;
-				double num6 = CalcFreq6(j, 20.0, 30000.0);
-				byte xOALL_Bypass = XOlist[n].bypassData.XOALL_Bypass;
-				if (!xOALL_Bypass.Equals((byte)1))
+				double val = 0.0;
+				double Freq = CalcFreq6(j, 20.0, 30000.0);
+				if (!XOlist[n].bypassData.XOALL_Bypass.Equals((byte)1))
 				{
-					xOALL_Bypass = XOlist[n].bypassData.LPF_Bypass;
-					if (!xOALL_Bypass.Equals((byte)1))
+					if (!XOlist[n].bypassData.LPF_Bypass.Equals((byte)1))
 					{
 						switch (XOlist[n].lp.dspData.Type_Method)
 						{
 						case 0:
-							num4 = DspCurve_Algorithm_Class.ButterWorthLowPassSetupGain(num6, XOlist[n].lp.dspData.Order_Pre_Order, 96000.0, XOlist[n].lp.dspData.Fre);
-							XOlist[n].lp.OneData.Add(num4);
+							val = DspCurve_Algorithm_Class.ButterWorthLowPassSetupGain(Freq, XOlist[n].lp.dspData.Order_Pre_Order, 96000.0, XOlist[n].lp.dspData.Fre);
+							XOlist[n].lp.OneData.Add(val);
 							break;
 						case 1:
-							num4 = DspCurve_Algorithm_Class.BesselLowPassSetupGain(num6, XOlist[n].lp.dspData.Order_Pre_Order, 96000.0, XOlist[n].lp.dspData.Fre);
-							XOlist[n].lp.OneData.Add(num4);
+							val = DspCurve_Algorithm_Class.BesselLowPassSetupGain(Freq, XOlist[n].lp.dspData.Order_Pre_Order, 96000.0, XOlist[n].lp.dspData.Fre);
+							XOlist[n].lp.OneData.Add(val);
 							break;
 						case 2:
-							num4 = DspCurve_Algorithm_Class.LinkwitzLowPassSetupGain(num6, XOlist[n].lp.dspData.Order_Pre_Order, 96000.0, XOlist[n].lp.dspData.Fre);
-							XOlist[n].lp.OneData.Add(num4);
+							val = DspCurve_Algorithm_Class.LinkwitzLowPassSetupGain(Freq, XOlist[n].lp.dspData.Order_Pre_Order, 96000.0, XOlist[n].lp.dspData.Fre);
+							XOlist[n].lp.OneData.Add(val);
 							break;
 						case 3:
-							num4 = DspCurve_Algorithm_Class.QLowPassSetupGain(num6, 2, 96000.0, XOlist[n].lp.dspData.Fre, XOlist[n].lp.dspData.Q / 10.0);
-							XOlist[n].lp.OneData.Add(num4);
+							val = DspCurve_Algorithm_Class.QLowPassSetupGain(Freq, 2, 96000.0, XOlist[n].lp.dspData.Fre, XOlist[n].lp.dspData.Q / 10.0);
+							XOlist[n].lp.OneData.Add(val);
 							break;
 						case 4:
-							num4 = DspCurve_Algorithm_Class.QLowPassSetupGain(num6, 4, 96000.0, XOlist[n].lp.dspData.Fre, XOlist[n].lp.dspData.Q / 10.0);
-							XOlist[n].lp.OneData.Add(num4);
+							val = DspCurve_Algorithm_Class.QLowPassSetupGain(Freq, 4, 96000.0, XOlist[n].lp.dspData.Fre, XOlist[n].lp.dspData.Q / 10.0);
+							XOlist[n].lp.OneData.Add(val);
 							break;
 						}
 						continue;
 					}
 				}
-				num4 = 0.0;
-				XOlist[n].lp.OneData.Add(num4);
+				val = 0.0;
+				XOlist[n].lp.OneData.Add(val);
 			}
 		}
 
@@ -440,10 +436,10 @@ namespace PRILEREN.ParaUserControl
 				for (int i = 0; i < 4; i++)
 				{
 					SetGraphOneLine(i, "HP");
-					XOlist[i].hp.thumbPoint.SetValue(Canvas.LeftProperty, (double)CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[i].hp.dspData.Fre)) - 15.0);
+					XOlist[i].hp.thumbPoint.SetValue(Canvas.LeftProperty, CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[i].hp.dspData.Fre)) - 15.0);
 					XOlist[i].hp.thumbPoint.SetValue(Canvas.TopProperty, graphCanvas.ActualHeight / 8.0 * 4.0 - 15.0);
 					SetGraphOneLine(i, "LP");
-					XOlist[i].lp.thumbPoint.SetValue(Canvas.LeftProperty, (double)CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[i].lp.dspData.Fre)) - 15.0);
+					XOlist[i].lp.thumbPoint.SetValue(Canvas.LeftProperty, CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[i].lp.dspData.Fre)) - 15.0);
 					XOlist[i].lp.thumbPoint.SetValue(Canvas.TopProperty, graphCanvas.ActualHeight / 8.0 * 4.0 - 15.0);
 				}
 			}
@@ -457,29 +453,29 @@ namespace PRILEREN.ParaUserControl
 				XOlist[j].LineSegment_connectorZLine.Segments.Clear();
 				XOlist[j].LineSegment_connectorOLine.Segments.Clear();
 				// The curve is the HP gain plus the LP gain, in dB.
-				for (int k = 0; (double)k < graphCanvas.ActualWidth - 1.0; k++)
+				for (int k = 0; k < graphCanvas.ActualWidth - 1.0; k++)
 				{
 					LineSegment lineSegment = new LineSegment();
 					LineSegment lineSegment2 = new LineSegment();
-					double num2 = 0.0;
-					num2 += XOlist[j].hp.OneData[k];
-					num2 += XOlist[j].lp.OneData[k];
+					double val = 0.0;
+					val += XOlist[j].hp.OneData[k];
+					val += XOlist[j].lp.OneData[k];
 					// dB to y: 0 dB sits at half height, and each grid eighth is 6 dB. For a
 					// height of 400, +6 dB gives 150, 0 dB gives 200 and -24 dB gives 400, the
 					// bottom edge.
-					num2 = graphCanvas.ActualHeight / 8.0 * 4.0 - graphCanvas.ActualHeight / 8.0 / 6.0 * num2;
+					val = graphCanvas.ActualHeight / 8.0 * 4.0 - graphCanvas.ActualHeight / 8.0 / 6.0 * val;
 					if (k == 0)
 					{
 						// The fill path starts at the bottom-left corner and ends at the
 						// bottom-right corner. Together with the curve points this closes the area
 						// under the response.
 						XOlist[j].LineSegment_connectorZLine.StartPoint = new Point(0.0, graphCanvas.ActualHeight);
-						XOlist[j].LineSegment_connectorOLine.StartPoint = new Point(0.0, num2);
+						XOlist[j].LineSegment_connectorOLine.StartPoint = new Point(0.0, val);
 						continue;
 					}
-					lineSegment.Point = new Point(k, num2);
+					lineSegment.Point = new Point(k, val);
 					XOlist[j].LineSegment_connectorZLine.Segments.Add(lineSegment);
-					lineSegment2.Point = new Point(k, num2);
+					lineSegment2.Point = new Point(k, val);
 					XOlist[j].LineSegment_connectorOLine.Segments.Add(lineSegment2);
 				}
 				XOlist[j].LineSegment_connectorZLine.Segments.Add(new LineSegment
@@ -522,7 +518,7 @@ namespace PRILEREN.ParaUserControl
 						// During a drag, Thumb_DragDelta has already placed it.
 						if (isDrag)
 						{
-							XOlist[ch].hp.thumbPoint.SetValue(Canvas.LeftProperty, (double)CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].hp.dspData.Fre)) - 15.0);
+							XOlist[ch].hp.thumbPoint.SetValue(Canvas.LeftProperty, CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].hp.dspData.Fre)) - 15.0);
 							XOlist[ch].hp.thumbPoint.SetValue(Canvas.TopProperty, graphCanvas.ActualHeight / 8.0 * 4.0 - 15.0);
 						}
 						break;
@@ -540,7 +536,7 @@ namespace PRILEREN.ParaUserControl
 						XOlist[ch].bypassData.HPF_Bypass = 1;
 						if (isDrag)
 						{
-							XOlist[ch].hp.thumbPoint.SetValue(Canvas.LeftProperty, (double)CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].hp.dspData.Fre)) - 15.0);
+							XOlist[ch].hp.thumbPoint.SetValue(Canvas.LeftProperty, CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].hp.dspData.Fre)) - 15.0);
 							XOlist[ch].hp.thumbPoint.SetValue(Canvas.TopProperty, graphCanvas.ActualHeight / 8.0 * 4.0 - 15.0);
 						}
 						break;
@@ -557,50 +553,48 @@ namespace PRILEREN.ParaUserControl
 						XOlist[ch].bypassData.XOALL_Bypass = 1;
 						if (isDrag)
 						{
-							XOlist[ch].hp.thumbPoint.SetValue(Canvas.LeftProperty, (double)CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].hp.dspData.Fre)) - 15.0);
+							XOlist[ch].hp.thumbPoint.SetValue(Canvas.LeftProperty, CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].hp.dspData.Fre)) - 15.0);
 							XOlist[ch].hp.thumbPoint.SetValue(Canvas.TopProperty, graphCanvas.ActualHeight / 8.0 * 4.0 - 15.0);
 						}
 						break;
 					}
 					XOlist[ch].hp.OneData.Clear();
-					for (int i = 0; (double)i < graphCanvas.ActualWidth - 1.0; i++)
+					for (int i = 0; i < graphCanvas.ActualWidth - 1.0; i++)
 					{
-						double num = 0.0;
-						double num3 = CalcFreq6(i, 20.0, 30000.0);
-						byte xOALL_Bypass = XOlist[ch].bypassData.XOALL_Bypass;
-						if (!xOALL_Bypass.Equals((byte)1))
+						double val = 0.0;
+						double Freq = CalcFreq6(i, 20.0, 30000.0);
+						if (!XOlist[ch].bypassData.XOALL_Bypass.Equals((byte)1))
 						{
-							xOALL_Bypass = XOlist[ch].bypassData.HPF_Bypass;
-							if (!xOALL_Bypass.Equals((byte)1))
+							if (!XOlist[ch].bypassData.HPF_Bypass.Equals((byte)1))
 							{
 								switch (XOlist[ch].hp.dspData.Type_Method)
 								{
 								case 0:
-									num = DspCurve_Algorithm_Class.ButterWorthHighPassSetupGain(num3, XOlist[ch].hp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].hp.dspData.Fre);
-									XOlist[ch].hp.OneData.Add(num);
+									val = DspCurve_Algorithm_Class.ButterWorthHighPassSetupGain(Freq, XOlist[ch].hp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].hp.dspData.Fre);
+									XOlist[ch].hp.OneData.Add(val);
 									break;
 								case 1:
-									num = DspCurve_Algorithm_Class.BesselHighPassSetupGain(num3, XOlist[ch].hp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].hp.dspData.Fre);
-									XOlist[ch].hp.OneData.Add(num);
+									val = DspCurve_Algorithm_Class.BesselHighPassSetupGain(Freq, XOlist[ch].hp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].hp.dspData.Fre);
+									XOlist[ch].hp.OneData.Add(val);
 									break;
 								case 2:
-									num = DspCurve_Algorithm_Class.LinkwitzHighPassSetupGain(num3, XOlist[ch].hp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].hp.dspData.Fre);
-									XOlist[ch].hp.OneData.Add(num);
+									val = DspCurve_Algorithm_Class.LinkwitzHighPassSetupGain(Freq, XOlist[ch].hp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].hp.dspData.Fre);
+									XOlist[ch].hp.OneData.Add(val);
 									break;
 								case 3:
-									num = DspCurve_Algorithm_Class.QHighPassSetupGain(num3, 2, 96000.0, XOlist[ch].hp.dspData.Fre, XOlist[ch].hp.dspData.Q / 10.0);
-									XOlist[ch].hp.OneData.Add(num);
+									val = DspCurve_Algorithm_Class.QHighPassSetupGain(Freq, 2, 96000.0, XOlist[ch].hp.dspData.Fre, XOlist[ch].hp.dspData.Q / 10.0);
+									XOlist[ch].hp.OneData.Add(val);
 									break;
 								case 4:
-									num = DspCurve_Algorithm_Class.QHighPassSetupGain(num3, 4, 96000.0, XOlist[ch].hp.dspData.Fre, XOlist[ch].hp.dspData.Q / 10.0);
-									XOlist[ch].hp.OneData.Add(num);
+									val = DspCurve_Algorithm_Class.QHighPassSetupGain(Freq, 4, 96000.0, XOlist[ch].hp.dspData.Fre, XOlist[ch].hp.dspData.Q / 10.0);
+									XOlist[ch].hp.OneData.Add(val);
 									break;
 								}
 								continue;
 							}
 						}
-						num = 0.0;
-						XOlist[ch].hp.OneData.Add(num);
+						val = 0.0;
+						XOlist[ch].hp.OneData.Add(val);
 					}
 					break;
 				case "LP":
@@ -616,7 +610,7 @@ namespace PRILEREN.ParaUserControl
 						XOlist[ch].lp.dspData.Fre = (ushort)data;
 						if (isDrag)
 						{
-							XOlist[ch].lp.thumbPoint.SetValue(Canvas.LeftProperty, (double)CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].lp.dspData.Fre)) - 15.0);
+							XOlist[ch].lp.thumbPoint.SetValue(Canvas.LeftProperty, CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].lp.dspData.Fre)) - 15.0);
 							XOlist[ch].lp.thumbPoint.SetValue(Canvas.TopProperty, graphCanvas.ActualHeight / 8.0 * 4.0 - 15.0);
 						}
 						break;
@@ -632,7 +626,7 @@ namespace PRILEREN.ParaUserControl
 						XOlist[ch].bypassData.LPF_Bypass = 1;
 						if (isDrag)
 						{
-							XOlist[ch].lp.thumbPoint.SetValue(Canvas.LeftProperty, (double)CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].lp.dspData.Fre)) - 15.0);
+							XOlist[ch].lp.thumbPoint.SetValue(Canvas.LeftProperty, CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].lp.dspData.Fre)) - 15.0);
 							XOlist[ch].lp.thumbPoint.SetValue(Canvas.TopProperty, graphCanvas.ActualHeight / 8.0 * 4.0 - 15.0);
 						}
 						break;
@@ -649,50 +643,48 @@ namespace PRILEREN.ParaUserControl
 						XOlist[ch].bypassData.XOALL_Bypass = 1;
 						if (isDrag)
 						{
-							XOlist[ch].lp.thumbPoint.SetValue(Canvas.LeftProperty, (double)CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].lp.dspData.Fre)) - 15.0);
+							XOlist[ch].lp.thumbPoint.SetValue(Canvas.LeftProperty, CalcXPos6(20.0, 30000.0, Convert.ToDouble(XOlist[ch].lp.dspData.Fre)) - 15.0);
 							XOlist[ch].lp.thumbPoint.SetValue(Canvas.TopProperty, graphCanvas.ActualHeight / 8.0 * 4.0 - 15.0);
 						}
 						break;
 					}
 					XOlist[ch].lp.OneData.Clear();
-					for (int j = 0; (double)j <= graphCanvas.ActualWidth - 1.0; j++)
+					for (int j = 0; j <= graphCanvas.ActualWidth - 1.0; j++)
 					{
-						double num4 = 0.0;
-						double num6 = CalcFreq6(j, 20.0, 30000.0);
-						byte xOALL_Bypass = XOlist[ch].bypassData.XOALL_Bypass;
-						if (!xOALL_Bypass.Equals((byte)1))
+						double val = 0.0;
+						double Freq = CalcFreq6(j, 20.0, 30000.0);
+						if (!XOlist[ch].bypassData.XOALL_Bypass.Equals((byte)1))
 						{
-							xOALL_Bypass = XOlist[ch].bypassData.LPF_Bypass;
-							if (!xOALL_Bypass.Equals((byte)1))
+							if (!XOlist[ch].bypassData.LPF_Bypass.Equals((byte)1))
 							{
 								switch (XOlist[ch].lp.dspData.Type_Method)
 								{
 								case 0:
-									num4 = DspCurve_Algorithm_Class.ButterWorthLowPassSetupGain(num6, XOlist[ch].lp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].lp.dspData.Fre);
-									XOlist[ch].lp.OneData.Add(num4);
+									val = DspCurve_Algorithm_Class.ButterWorthLowPassSetupGain(Freq, XOlist[ch].lp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].lp.dspData.Fre);
+									XOlist[ch].lp.OneData.Add(val);
 									break;
 								case 1:
-									num4 = DspCurve_Algorithm_Class.BesselLowPassSetupGain(num6, XOlist[ch].lp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].lp.dspData.Fre);
-									XOlist[ch].lp.OneData.Add(num4);
+									val = DspCurve_Algorithm_Class.BesselLowPassSetupGain(Freq, XOlist[ch].lp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].lp.dspData.Fre);
+									XOlist[ch].lp.OneData.Add(val);
 									break;
 								case 2:
-									num4 = DspCurve_Algorithm_Class.LinkwitzLowPassSetupGain(num6, XOlist[ch].lp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].lp.dspData.Fre);
-									XOlist[ch].lp.OneData.Add(num4);
+									val = DspCurve_Algorithm_Class.LinkwitzLowPassSetupGain(Freq, XOlist[ch].lp.dspData.Order_Pre_Order, 96000.0, XOlist[ch].lp.dspData.Fre);
+									XOlist[ch].lp.OneData.Add(val);
 									break;
 								case 3:
-									num4 = DspCurve_Algorithm_Class.QLowPassSetupGain(num6, 2, 96000.0, XOlist[ch].lp.dspData.Fre, XOlist[ch].lp.dspData.Q / 10.0);
-									XOlist[ch].lp.OneData.Add(num4);
+									val = DspCurve_Algorithm_Class.QLowPassSetupGain(Freq, 2, 96000.0, XOlist[ch].lp.dspData.Fre, XOlist[ch].lp.dspData.Q / 10.0);
+									XOlist[ch].lp.OneData.Add(val);
 									break;
 								case 4:
-									num4 = DspCurve_Algorithm_Class.QLowPassSetupGain(num6, 4, 96000.0, XOlist[ch].lp.dspData.Fre, XOlist[ch].lp.dspData.Q / 10.0);
-									XOlist[ch].lp.OneData.Add(num4);
+									val = DspCurve_Algorithm_Class.QLowPassSetupGain(Freq, 4, 96000.0, XOlist[ch].lp.dspData.Fre, XOlist[ch].lp.dspData.Q / 10.0);
+									XOlist[ch].lp.OneData.Add(val);
 									break;
 								}
 								continue;
 							}
 						}
-						num4 = 0.0;
-						XOlist[ch].lp.OneData.Add(num4);
+						val = 0.0;
+						XOlist[ch].lp.OneData.Add(val);
 					}
 					break;
 				}
@@ -700,22 +692,22 @@ namespace PRILEREN.ParaUserControl
 			// Only this channel's paths are rebuilt. The other channels keep their last geometry.
 			XOlist[ch].LineSegment_connectorZLine.Segments.Clear();
 			XOlist[ch].LineSegment_connectorOLine.Segments.Clear();
-			for (int l = 0; (double)l < graphCanvas.ActualWidth - 1.0; l++)
+			for (int l = 0; l < graphCanvas.ActualWidth - 1.0; l++)
 			{
 				LineSegment lineSegment = new LineSegment();
 				LineSegment lineSegment2 = new LineSegment();
-				double num7 = 0.0;
-				num7 += XOlist[ch].hp.OneData[l];
-				num7 += XOlist[ch].lp.OneData[l];
-				num7 = graphCanvas.ActualHeight / 8.0 * 4.0 - graphCanvas.ActualHeight / 8.0 / 6.0 * num7;
+				double val = 0.0;
+				val += XOlist[ch].hp.OneData[l];
+				val += XOlist[ch].lp.OneData[l];
+				val = graphCanvas.ActualHeight / 8.0 * 4.0 - graphCanvas.ActualHeight / 8.0 / 6.0 * val;
 				if (l == 0)
 				{
 					XOlist[ch].LineSegment_connectorZLine.StartPoint = new Point(0.0, graphCanvas.ActualHeight);
-					XOlist[ch].LineSegment_connectorOLine.StartPoint = new Point(0.0, num7);
+					XOlist[ch].LineSegment_connectorOLine.StartPoint = new Point(0.0, val);
 					continue;
 				}
-				lineSegment.Point = new Point(l, num7);
-				lineSegment2.Point = new Point(l, num7);
+				lineSegment.Point = new Point(l, val);
+				lineSegment2.Point = new Point(l, val);
 				XOlist[ch].LineSegment_connectorZLine.Segments.Add(lineSegment);
 				XOlist[ch].LineSegment_connectorOLine.Segments.Add(lineSegment2);
 			}
@@ -736,52 +728,52 @@ namespace PRILEREN.ParaUserControl
 			// The offset is the thumb's current left edge relative to the canvas, so the new left
 			// edge is that plus the drag delta.
 			Vector offset = VisualTreeHelper.GetOffset(thumb);
-			double num = offset.X + e.HorizontalChange;
-			int num2 = Convert.ToInt32(thumb.Tag.ToString().Substring(2, 1));
+			double left = offset.X + e.HorizontalChange;
+			int channelNo = Convert.ToInt32(thumb.Tag.ToString().Substring(2, 1));
 			switch (thumb.Tag.ToString().Substring(0, 2))
 			{
 			case "HP":
 			{
 				// min and max are frequency limits. They are turned into left-edge positions so
 				// the clamp works in pixels.
-				double num4 = CalcXPos6(20.0, 30000.0, XOlist[num2 - 1].hp.min) - 15.0;
-				double num5 = CalcXPos6(20.0, 30000.0, XOlist[num2 - 1].hp.max) - 15.0;
-				if (num < num4)
+				double minLabx = CalcXPos6(20.0, 30000.0, XOlist[channelNo - 1].hp.min) - 15.0;
+				double maxLabx = CalcXPos6(20.0, 30000.0, XOlist[channelNo - 1].hp.max) - 15.0;
+				if (left < minLabx)
 				{
-					num = num4;
+					left = minLabx;
 				}
-				else if (num > num5)
+				else if (left > maxLabx)
 				{
-					num = num5;
+					left = maxLabx;
 				}
 				thumb.SetValue(Canvas.TopProperty, graphCanvas.ActualHeight / 8.0 * 4.0 - 15.0);
 				// The thumb centre, at left edge + 15, is converted back to a frequency. The text
 				// shows it rounded, but the ushort cast truncates, so 299.7 Hz becomes 299.
-				double num6 = CalcFreq6(num + 15.0, 20.0, 30000.0);
-				XOlist[num2 - 1].oneControl.PRILEREN_DeviceFlow_TextBoxXoverHighFre.Text = num6.ToString("f0");
-				thumb.SetValue(Canvas.LeftProperty, num);
+				double XoFre = CalcFreq6(left + 15.0, 20.0, 30000.0);
+				XOlist[channelNo - 1].oneControl.PRILEREN_DeviceFlow_TextBoxXoverHighFre.Text = XoFre.ToString("f0");
+				thumb.SetValue(Canvas.LeftProperty, left);
 				// parType 2 with isDrag false updates only the data and curve, because the thumb
 				// was just placed here.
-				SetGraphLineCrossover(thumb.Tag.ToString(), (ushort)num6, false, num2 - 1, 2, false);
+				SetGraphLineCrossover(thumb.Tag.ToString(), (ushort)XoFre, false, channelNo - 1, 2, false);
 				break;
 			}
 			case "LP":
 			{
-				double num3 = CalcXPos6(20.0, 30000.0, XOlist[num2 - 1].lp.min) - 15.0;
-				double num7 = CalcXPos6(20.0, 30000.0, XOlist[num2 - 1].lp.max) - 15.0;
-				if (num < num3)
+				double minLabx = CalcXPos6(20.0, 30000.0, XOlist[channelNo - 1].lp.min) - 15.0;
+				double maxLabx = CalcXPos6(20.0, 30000.0, XOlist[channelNo - 1].lp.max) - 15.0;
+				if (left < minLabx)
 				{
-					num = num3;
+					left = minLabx;
 				}
-				else if (num > num7)
+				else if (left > maxLabx)
 				{
-					num = num7;
+					left = maxLabx;
 				}
 				thumb.SetValue(Canvas.TopProperty, graphCanvas.ActualHeight / 8.0 * 4.0 - 15.0);
-				double num8 = CalcFreq6(num + 15.0, 20.0, 30000.0);
-				XOlist[num2 - 1].oneControl.PRILEREN_DeviceFlow_TextBoxXoverLowFre.Text = num8.ToString("f0");
-				thumb.SetValue(Canvas.LeftProperty, num);
-				SetGraphLineCrossover(thumb.Tag.ToString(), (ushort)num8, false, num2 - 1, 2, false);
+				double XoFre = CalcFreq6(left + 15.0, 20.0, 30000.0);
+				XOlist[channelNo - 1].oneControl.PRILEREN_DeviceFlow_TextBoxXoverLowFre.Text = XoFre.ToString("f0");
+				thumb.SetValue(Canvas.LeftProperty, left);
+				SetGraphLineCrossover(thumb.Tag.ToString(), (ushort)XoFre, false, channelNo - 1, 2, false);
 				break;
 			}
 			}
@@ -795,35 +787,35 @@ namespace PRILEREN.ParaUserControl
 		{
 			Thumb thumb = (Thumb)sender;
 			Vector offset = VisualTreeHelper.GetOffset(thumb);
-			double num = offset.X + e.HorizontalChange;
-			int num2 = Convert.ToInt32(thumb.Tag.ToString().Substring(2, 1));
+			double left = offset.X + e.HorizontalChange;
+			int channelNo = Convert.ToInt32(thumb.Tag.ToString().Substring(2, 1));
 			switch (thumb.Tag.ToString().Substring(0, 2))
 			{
 			case "HP":
 			{
-				double num3 = CalcXPos6(20.0, 30000.0, XOlist[num2 - 1].hp.min) - 15.0;
-				double num4 = CalcXPos6(20.0, 30000.0, XOlist[num2 - 1].hp.max) - 15.0;
-				if (num < num3)
+				double minLabx = CalcXPos6(20.0, 30000.0, XOlist[channelNo - 1].hp.min) - 15.0;
+				double maxLabx = CalcXPos6(20.0, 30000.0, XOlist[channelNo - 1].hp.max) - 15.0;
+				if (left < minLabx)
 				{
-					num = num3;
+					left = minLabx;
 				}
-				else if (num > num4)
+				else if (left > maxLabx)
 				{
-					num = num4;
+					left = maxLabx;
 				}
 				break;
 			}
 			case "LP":
 			{
-				double num3 = CalcXPos6(20.0, 30000.0, XOlist[num2 - 1].lp.min) - 15.0;
-				double num4 = CalcXPos6(20.0, 30000.0, XOlist[num2 - 1].lp.max) - 15.0;
-				if (num < num3)
+				double minLabx = CalcXPos6(20.0, 30000.0, XOlist[channelNo - 1].lp.min) - 15.0;
+				double maxLabx = CalcXPos6(20.0, 30000.0, XOlist[channelNo - 1].lp.max) - 15.0;
+				if (left < minLabx)
 				{
-					num = num3;
+					left = minLabx;
 				}
-				else if (num > num4)
+				else if (left > maxLabx)
 				{
-					num = num4;
+					left = maxLabx;
 				}
 				break;
 			}
@@ -840,7 +832,7 @@ namespace PRILEREN.ParaUserControl
 			{
 				double left = 10.0;
 				// Each dB label is centred on its grid line. 8 is half of the label height of 16.
-				double top = 20.0 + graphCanvas.ActualHeight / 8.0 * (double)i - 8.0;
+				double top = 20.0 + graphCanvas.ActualHeight / 8.0 * i - 8.0;
 				LabXList[i].Margin = new Thickness(left, top, 0.0, 0.0);
 			}
 			for (int j = 0; j < LabYList.Count; j++)
