@@ -1,5 +1,3 @@
-#pragma warning disable
-
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -165,37 +163,35 @@ namespace PRILEREN.ParaUserControl
 			{
 				// Each thumb is 30x30. All positioning code subtracts 15 so that the thumb centre
 				// sits on the frequency and the 0 dB line.
-				Thumb thumb = (XOlist[j].lp.thumbPoint = new Thumb
+				Thumb lpThumb = XOlist[j].lp.thumbPoint = new Thumb
 				{
 					Width = 30.0,
 					Height = 30.0,
 					FontSize = 11.0,
 					FontFamily = new FontFamily("Arial")
-				});
-				Thumb thumb2 = thumb;
-				Canvas.SetTop(thumb2, graphCanvas.ActualHeight * 4.0 / 8.0 - 15.0);
-				Canvas.SetLeft(thumb2, graphCanvas.ActualWidth / 3.0 * 2.0);
+				};
+				Canvas.SetTop(lpThumb, graphCanvas.ActualHeight * 4.0 / 8.0 - 15.0);
+				Canvas.SetLeft(lpThumb, graphCanvas.ActualWidth / 3.0 * 2.0);
 				// The tag encodes the filter kind and the channel as "LP1".."LP4" or "HP1".."HP4".
 				// The drag handlers parse the third character as a single digit, so the channel
 				// count must stay at most 9.
-				thumb2.Tag = "LP" + (j + 1);
-				thumb2.DragDelta += Thumb_DragDelta;
-				thumb2.DragCompleted += Thumb_DragCompleted;
-				graphCanvas.Children.Add(thumb2);
-				thumb = (XOlist[j].hp.thumbPoint = new Thumb
+				lpThumb.Tag = "LP" + (j + 1);
+				lpThumb.DragDelta += Thumb_DragDelta;
+				lpThumb.DragCompleted += Thumb_DragCompleted;
+				graphCanvas.Children.Add(lpThumb);
+				Thumb hpThumb = XOlist[j].hp.thumbPoint = new Thumb
 				{
 					Width = 30.0,
 					Height = 30.0,
 					FontSize = 11.0,
 					FontFamily = new FontFamily("Arial")
-				});
-				Thumb thumb3 = thumb;
-				Canvas.SetTop(thumb3, graphCanvas.ActualHeight * 4.0 / 8.0 - 15.0);
-				Canvas.SetLeft(thumb3, graphCanvas.ActualWidth / 3.0);
-				thumb3.Tag = "HP" + (j + 1);
-				thumb3.DragDelta += Thumb_DragDelta;
-				thumb3.DragCompleted += Thumb_DragCompleted;
-				graphCanvas.Children.Add(thumb3);
+				};
+				Canvas.SetTop(hpThumb, graphCanvas.ActualHeight * 4.0 / 8.0 - 15.0);
+				Canvas.SetLeft(hpThumb, graphCanvas.ActualWidth / 3.0);
+				hpThumb.Tag = "HP" + (j + 1);
+				hpThumb.DragDelta += Thumb_DragDelta;
+				hpThumb.DragCompleted += Thumb_DragCompleted;
+				graphCanvas.Children.Add(hpThumb);
 			}
 			// Channel 0 starts with a null fill, so this call always runs the highlight for it.
 			SetPathStroke(crrentChNum);
