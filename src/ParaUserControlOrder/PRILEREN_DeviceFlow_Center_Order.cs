@@ -11,12 +11,12 @@ namespace PRILEREN.ParaUserControlOrder
     {
 
 
-		/// <summary>
-		/// Sets the input all-mute flag and sends the whole SoundParaConfig record to addr. Address
-		/// 255 with a nonzero selection also copies the flag into every selected device's stored
-		/// copy.
-		/// </summary>
-		public static PRILEREN.DLL_Common.Data_Return Set_Input_ALLMute(BackPress backData,byte addr, uint select,byte mute, PRILEREN_DeviceFlow_UserControl oneDeviceFlow)
+        /// <summary>
+        /// Sets the input all-mute flag and sends the whole SoundParaConfig record to addr. Address
+        /// 255 with a nonzero selection also copies the flag into every selected device's stored
+        /// copy.
+        /// </summary>
+        public static PRILEREN.DLL_Common.Data_Return Set_Input_ALLMute(BackPress backData,byte addr, uint select,byte mute, PRILEREN_DeviceFlow_UserControl oneDeviceFlow)
         {
 
             #region set
