@@ -3,7 +3,6 @@ using PRILEREN.ParaUserControl;
 using PRILEREN.ParaWindowsOrder;
 using Microsoft.Win32;
 using System;
-using System.IO.Ports;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;

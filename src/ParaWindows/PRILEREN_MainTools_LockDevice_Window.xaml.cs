@@ -5,7 +5,6 @@ using System.Windows.Controls;
 
 
 using System.Windows.Threading;  //DispatcherTimer
-using System.IO.Ports;  //stop bits
 
 
 

@@ -14,16 +14,16 @@ namespace PRILEREN.ParaWindows
         /// Replaced by the table passed in; the starting empty table is not used after
         /// construction.
         /// </summary>
-        public DataTable dtDevicesList = new DataTable();
+        public DataTable onlineDevicesList = new DataTable();
         public PRILEREN_MainTools_OpenDevice_Window(DataTable dt_device)
         {
             InitializeComponent();
 
             this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
-            dtDevicesList = dt_device;
+            onlineDevicesList = dt_device;
             // The list box binds to the same table object as the caller, so changes to its rows
             // show here.
-            PRILEREN_MainTools_OpenDevice_OnlineListBox.DataContext = dtDevicesList;
+            PRILEREN_MainTools_OpenDevice_OnlineListBox.DataContext = onlineDevicesList;
         }
         private void Window_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {

@@ -25,7 +25,7 @@ namespace PRILEREN.ParaWindowsOrder
         public static DLL_Common.Data_Return Set_Output_LimiterThreshold(BackPress backData, byte addr, uint select, int chNum, Int16 threshold, ParaUserControl.PRILEREN_DeviceFlow_UserControl oneDeviceFlow)
         {
             int i;
-            ParaUserControl.PRILEREN_DeviceFlow_UserControl PRILEREN_DeviceFlow_UserControl;
+            ParaUserControl.PRILEREN_DeviceFlow_UserControl tempDevice;
 
 
             // Address 255 is the group entry. The value is copied into each device whose bit is
@@ -39,8 +39,8 @@ namespace PRILEREN.ParaWindowsOrder
                     // uint are meaningful, so rows past 31 would need a wider mask.
                     if ((((ParaUserControl.PRILEREN_DeviceFlow_UserControl.select >> i) & 0x00000001) == 1))
                     {
-                        PRILEREN_DeviceFlow_UserControl = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].Threshold = threshold;
+                        tempDevice = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].Threshold = threshold;
                     }
                 }
             }
@@ -87,7 +87,7 @@ namespace PRILEREN.ParaWindowsOrder
         public static DLL_Common.Data_Return Set_Output_LimiterRatio(BackPress backData, byte addr, uint select, int chNum, ushort ratio, ParaUserControl.PRILEREN_DeviceFlow_UserControl oneDeviceFlow)
         {
             int i;
-            ParaUserControl.PRILEREN_DeviceFlow_UserControl PRILEREN_DeviceFlow_UserControl;
+            ParaUserControl.PRILEREN_DeviceFlow_UserControl tempDevice;
 
 
             // Same group propagation as the threshold setter. Only Ratio differs.
@@ -97,8 +97,8 @@ namespace PRILEREN.ParaWindowsOrder
                 {
                     if ((((ParaUserControl.PRILEREN_DeviceFlow_UserControl.select >> i) & 0x00000001) == 1))
                     {
-                        PRILEREN_DeviceFlow_UserControl = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].Ratio = ratio;
+                        tempDevice = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].Ratio = ratio;
                     }
                 }
             }
@@ -134,7 +134,7 @@ namespace PRILEREN.ParaWindowsOrder
         public static DLL_Common.Data_Return Set_Output_LimiterRMSTCms(BackPress backData, byte addr, uint select, int chNum, ushort RMSTCms, ParaUserControl.PRILEREN_DeviceFlow_UserControl oneDeviceFlow)
         {
             int i;
-            ParaUserControl.PRILEREN_DeviceFlow_UserControl PRILEREN_DeviceFlow_UserControl;
+            ParaUserControl.PRILEREN_DeviceFlow_UserControl tempDevice;
 
 
             // Same group propagation as the threshold setter, applied to RMSTCms.
@@ -144,8 +144,8 @@ namespace PRILEREN.ParaWindowsOrder
                 {
                     if ((((ParaUserControl.PRILEREN_DeviceFlow_UserControl.select >> i) & 0x00000001) == 1))
                     {
-                        PRILEREN_DeviceFlow_UserControl = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].RMSTCms = RMSTCms;
+                        tempDevice = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].RMSTCms = RMSTCms;
                     }
                 }
             }
@@ -179,7 +179,7 @@ namespace PRILEREN.ParaWindowsOrder
         public static DLL_Common.Data_Return Set_Output_LimiterHoldms(BackPress backData, byte addr, uint select, int chNum, ushort holdms, ParaUserControl.PRILEREN_DeviceFlow_UserControl oneDeviceFlow)
         {
             int i;
-            ParaUserControl.PRILEREN_DeviceFlow_UserControl PRILEREN_DeviceFlow_UserControl;
+            ParaUserControl.PRILEREN_DeviceFlow_UserControl tempDevice;
 
 
             // Same group propagation as the threshold setter, applied to Holdms.
@@ -189,8 +189,8 @@ namespace PRILEREN.ParaWindowsOrder
                 {
                     if ((((ParaUserControl.PRILEREN_DeviceFlow_UserControl.select >> i) & 0x00000001) == 1))
                     {
-                        PRILEREN_DeviceFlow_UserControl = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].Holdms = holdms;
+                        tempDevice = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].Holdms = holdms;
                     }
                 }
             }
@@ -225,7 +225,7 @@ namespace PRILEREN.ParaWindowsOrder
         public static DLL_Common.Data_Return Set_Output_LimiterDecayms(BackPress backData, byte addr, uint select, int chNum, ushort decayms, ParaUserControl.PRILEREN_DeviceFlow_UserControl oneDeviceFlow)
         {
             int i;
-            ParaUserControl.PRILEREN_DeviceFlow_UserControl PRILEREN_DeviceFlow_UserControl;
+            ParaUserControl.PRILEREN_DeviceFlow_UserControl tempDevice;
 
 
             // Same group propagation as the threshold setter, applied to Decayms.
@@ -235,8 +235,8 @@ namespace PRILEREN.ParaWindowsOrder
                 {
                     if ((((ParaUserControl.PRILEREN_DeviceFlow_UserControl.select >> i) & 0x00000001) == 1))
                     {
-                        PRILEREN_DeviceFlow_UserControl = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].Decayms = decayms;
+                        tempDevice = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].Decayms = decayms;
                     }
                 }
             }
@@ -271,7 +271,7 @@ namespace PRILEREN.ParaWindowsOrder
         public static DLL_Common.Data_Return Set_Output_LimiterBypass(BackPress backData, byte addr, uint select, int chNum, ushort bypass, ParaUserControl.PRILEREN_DeviceFlow_UserControl oneDeviceFlow)
         {
             int i;
-            ParaUserControl.PRILEREN_DeviceFlow_UserControl PRILEREN_DeviceFlow_UserControl;
+            ParaUserControl.PRILEREN_DeviceFlow_UserControl tempDevice;
 
 
             // Same group propagation as the threshold setter, applied to Bypass.
@@ -281,8 +281,8 @@ namespace PRILEREN.ParaWindowsOrder
                 {
                     if ((((ParaUserControl.PRILEREN_DeviceFlow_UserControl.select >> i) & 0x00000001) == 1))
                     {
-                        PRILEREN_DeviceFlow_UserControl = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].Bypass = bypass;
+                        tempDevice = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].Bypass = bypass;
                     }
                 }
             }
@@ -320,7 +320,7 @@ namespace PRILEREN.ParaWindowsOrder
             // them as one struct. No separate reset command is used, so these constants are what
             // the device receives.
             int i;
-            ParaUserControl.PRILEREN_DeviceFlow_UserControl PRILEREN_DeviceFlow_UserControl;
+            ParaUserControl.PRILEREN_DeviceFlow_UserControl tempDevice;
 
 
             if (oneDeviceFlow.addr.Equals(255) && ParaUserControl.PRILEREN_DeviceFlow_UserControl.select != 0)
@@ -329,21 +329,21 @@ namespace PRILEREN.ParaWindowsOrder
                 {
                     if ((((ParaUserControl.PRILEREN_DeviceFlow_UserControl.select >> i) & 0x00000001) == 1))
                     {
-                        PRILEREN_DeviceFlow_UserControl = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
 
                         // These values must stay the same as the ones written to the target device
                         // below, or group members and the target will cache different settings.
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].Threshold = -450;
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].Threshold = -450;
 
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].Decayms = 14;
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].Decayms = 14;
 
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].Holdms = 14;
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].Holdms = 14;
 
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].Ratio = 10;
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].Ratio = 10;
 
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].RMSTCms = 1000;
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].RMSTCms = 1000;
 
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.DSPParameter.output_limiter[chNum].Bypass = 1;
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum].Bypass = 1;
                     }
                 }
             }

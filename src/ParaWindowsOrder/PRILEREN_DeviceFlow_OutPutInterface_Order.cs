@@ -22,7 +22,7 @@ namespace PRILEREN.ParaWindowsOrder
         public static DLL_Common.Data_Return Set_Output_Mode1_2(BackPress backData, byte addr, uint select, byte mode, ParaUserControl.PRILEREN_DeviceFlow_UserControl oneDeviceFlow)
         {
             int i;
-            ParaUserControl.PRILEREN_DeviceFlow_UserControl PRILEREN_DeviceFlow_UserControl;
+            ParaUserControl.PRILEREN_DeviceFlow_UserControl tempDevice;
 
 
             // When the target is the group entry (address 255), the mode is copied to every device
@@ -33,8 +33,8 @@ namespace PRILEREN.ParaWindowsOrder
                 {
                     if ((((ParaUserControl.PRILEREN_DeviceFlow_UserControl.select >> i) & 0x00000001) == 1))
                     {
-                        PRILEREN_DeviceFlow_UserControl = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.OutputMode.Ch1_2 = mode;
+                        tempDevice = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.OutputMode.Ch1_2 = mode;
                     }
                 }
             }
@@ -62,7 +62,7 @@ namespace PRILEREN.ParaWindowsOrder
         public static DLL_Common.Data_Return Set_Output_Mode3_4(BackPress backData, byte addr, uint select, byte mode, ParaUserControl.PRILEREN_DeviceFlow_UserControl oneDeviceFlow)
         {
             int i;
-            ParaUserControl.PRILEREN_DeviceFlow_UserControl PRILEREN_DeviceFlow_UserControl;
+            ParaUserControl.PRILEREN_DeviceFlow_UserControl tempDevice;
 
 
             // Same group propagation as the pair 1/2 setter, applied to Ch3_4.
@@ -72,8 +72,8 @@ namespace PRILEREN.ParaWindowsOrder
                 {
                     if ((((ParaUserControl.PRILEREN_DeviceFlow_UserControl.select >> i) & 0x00000001) == 1))
                     {
-                        PRILEREN_DeviceFlow_UserControl = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        PRILEREN_DeviceFlow_UserControl.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.OutputMode.Ch3_4 = mode;
+                        tempDevice = (ParaUserControl.PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.OutputMode.Ch3_4 = mode;
                     }
                 }
             }

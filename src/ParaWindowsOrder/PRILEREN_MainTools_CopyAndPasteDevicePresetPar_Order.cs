@@ -55,14 +55,14 @@ namespace PRILEREN.ParaWindowsOrder
         {
             // Device rows are 1-based by bus address, so address 1 reads row 0. An address of 0
             // gives row -1 and the lookup throws.
-            PRILEREN_DeviceFlow_UserControl This = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[SoureAddr - 1]["PRILEREN_DeviceFlow"];
+            PRILEREN_DeviceFlow_UserControl sourceDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[SoureAddr - 1]["PRILEREN_DeviceFlow"];
             Type_PastDevice Data;
             Data = new Type_PastDevice();
-            Data.name = This.deviceAllInfor.SystemInfo_Storage.SystemSetting.name;
-            Data.LCD = This.deviceAllInfor.SystemInfo_Storage.LCD;
-            Data.SmartPower = This.deviceAllInfor.SystemInfo_Storage.SmartPower;
-            Data.SoundParaConfig = This.deviceAllInfor.SystemInfo_Storage.SoundParaConfig;
-            Data.DSPParameter = This.deviceAllInfor.DSPParameter;
+            Data.name = sourceDevice.deviceAllInfor.SystemInfo_Storage.SystemSetting.name;
+            Data.LCD = sourceDevice.deviceAllInfor.SystemInfo_Storage.LCD;
+            Data.SmartPower = sourceDevice.deviceAllInfor.SystemInfo_Storage.SmartPower;
+            Data.SoundParaConfig = sourceDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig;
+            Data.DSPParameter = sourceDevice.deviceAllInfor.DSPParameter;
             // The struct is marshalled to its native layout. The receiving unit sees these bytes
             // exactly as marshalled, so field order and sizes in Type_PastDevice must not change.
             Byte[] strSetData = PublicFuntion_Common.StructToBytes(Data, (int)(System.Runtime.InteropServices.Marshal.SizeOf(Data)));
@@ -130,12 +130,12 @@ namespace PRILEREN.ParaWindowsOrder
         /// </summary>
         public static Data_Return Set_Save_Preset(BackPress backData, Byte addr, uint select, int index, byte[] dataName)
         {
-            PRILEREN_DeviceFlow_UserControl This = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[addr - 1]["PRILEREN_DeviceFlow"];
+            PRILEREN_DeviceFlow_UserControl deviceFlow = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[addr - 1]["PRILEREN_DeviceFlow"];
             Type_Preset_Net Data;
             Data = new Type_Preset_Net();
             Data.Name = dataName;
-            Data.DSPParameter = This.deviceAllInfor.DSPParameter;
-            Data.SoundParaConfig = This.deviceAllInfor.SystemInfo_Storage.SoundParaConfig;
+            Data.DSPParameter = deviceFlow.deviceAllInfor.DSPParameter;
+            Data.SoundParaConfig = deviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig;
             Byte[] strSetData = PublicFuntion_Common.StructToBytes(Data, (int)(System.Runtime.InteropServices.Marshal.SizeOf(Data)));
             Byte[] sendData = new Byte[0];
             Syspara_Struct.PktCnt++;
@@ -168,7 +168,7 @@ namespace PRILEREN.ParaWindowsOrder
         /// </summary>
         public static Data_Return Set_Import_Preset(BackPress backData, Byte addr, uint select, int index, Type_Preset_Net pastData)
         {
-            PRILEREN_DeviceFlow_UserControl This = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[addr - 1]["PRILEREN_DeviceFlow"];
+            PRILEREN_DeviceFlow_UserControl deviceFlow = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[addr - 1]["PRILEREN_DeviceFlow"];
             Byte[] strSetData = PublicFuntion_Common.StructToBytes(pastData, (int)(System.Runtime.InteropServices.Marshal.SizeOf(pastData)));
             Byte[] sendData = new Byte[0];
             Syspara_Struct.PktCnt++;
@@ -200,14 +200,14 @@ namespace PRILEREN.ParaWindowsOrder
         /// </summary>
         public static Data_Return Set_Paster_Preset(BackPress backData, Byte DesAddr, uint select, Byte SoureAddr, int DesIndex, int SoureIndex)
         {
-            PRILEREN_DeviceFlow_UserControl This = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[SoureAddr - 1]["PRILEREN_DeviceFlow"];
+            PRILEREN_DeviceFlow_UserControl sourceDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[SoureAddr - 1]["PRILEREN_DeviceFlow"];
             Type_Preset_Net Data;
             Data = new Type_Preset_Net();
             // SoureIndex is 0-based here and indexes Preset_Info directly. An out-of-range index
             // throws.
-            Data.Name = This.deviceAllInfor.SystemInfo_Storage.Preset.Preset_Info[SoureIndex].Name;
-            Data.DSPParameter = This.deviceAllInfor.DSPParameter;
-            Data.SoundParaConfig = This.deviceAllInfor.SystemInfo_Storage.SoundParaConfig;
+            Data.Name = sourceDevice.deviceAllInfor.SystemInfo_Storage.Preset.Preset_Info[SoureIndex].Name;
+            Data.DSPParameter = sourceDevice.deviceAllInfor.DSPParameter;
+            Data.SoundParaConfig = sourceDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig;
             Byte[] strSetData = PublicFuntion_Common.StructToBytes(Data, (int)(System.Runtime.InteropServices.Marshal.SizeOf(Data)));
             Byte[] sendData = new Byte[0];
             Syspara_Struct.PktCnt++;
