@@ -65,7 +65,7 @@ namespace PRILEREN.ParaWindowsOrder
             Data.DSPParameter = sourceDevice.deviceAllInfor.DSPParameter;
             // The struct is marshalled to its native layout. The receiving unit sees these bytes
             // exactly as marshalled, so field order and sizes in Type_PastDevice must not change.
-            Byte[] strSetData = PublicFuntion_Common.StructToBytes(Data, (int)(System.Runtime.InteropServices.Marshal.SizeOf(Data)));
+            Byte[] strSetData = PublicFuntion_Common.StructToBytes(Data, System.Runtime.InteropServices.Marshal.SizeOf(Data));
             Byte[] sendData = new Byte[0];
             Syspara_Struct.PktCnt++;
             List<Byte[]> strSendData = RS485Heard_Struct.IntercepteData(strSetData, 44);
@@ -136,7 +136,7 @@ namespace PRILEREN.ParaWindowsOrder
             Data.Name = dataName;
             Data.DSPParameter = deviceFlow.deviceAllInfor.DSPParameter;
             Data.SoundParaConfig = deviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig;
-            Byte[] strSetData = PublicFuntion_Common.StructToBytes(Data, (int)(System.Runtime.InteropServices.Marshal.SizeOf(Data)));
+            Byte[] strSetData = PublicFuntion_Common.StructToBytes(Data, System.Runtime.InteropServices.Marshal.SizeOf(Data));
             Byte[] sendData = new Byte[0];
             Syspara_Struct.PktCnt++;
             List<Byte[]> strSendData = RS485Heard_Struct.IntercepteData(strSetData, 44);
@@ -169,7 +169,7 @@ namespace PRILEREN.ParaWindowsOrder
         public static Data_Return Set_Import_Preset(BackPress backData, Byte addr, uint select, int index, Type_Preset_Net pastData)
         {
             PRILEREN_DeviceFlow_UserControl deviceFlow = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[addr - 1]["PRILEREN_DeviceFlow"];
-            Byte[] strSetData = PublicFuntion_Common.StructToBytes(pastData, (int)(System.Runtime.InteropServices.Marshal.SizeOf(pastData)));
+            Byte[] strSetData = PublicFuntion_Common.StructToBytes(pastData, System.Runtime.InteropServices.Marshal.SizeOf(pastData));
             Byte[] sendData = new Byte[0];
             Syspara_Struct.PktCnt++;
             List<Byte[]> strSendData = RS485Heard_Struct.IntercepteData(strSetData, 44);
@@ -208,7 +208,7 @@ namespace PRILEREN.ParaWindowsOrder
             Data.Name = sourceDevice.deviceAllInfor.SystemInfo_Storage.Preset.Preset_Info[SoureIndex].Name;
             Data.DSPParameter = sourceDevice.deviceAllInfor.DSPParameter;
             Data.SoundParaConfig = sourceDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig;
-            Byte[] strSetData = PublicFuntion_Common.StructToBytes(Data, (int)(System.Runtime.InteropServices.Marshal.SizeOf(Data)));
+            Byte[] strSetData = PublicFuntion_Common.StructToBytes(Data, System.Runtime.InteropServices.Marshal.SizeOf(Data));
             Byte[] sendData = new Byte[0];
             Syspara_Struct.PktCnt++;
             List<Byte[]> strSendData = RS485Heard_Struct.IntercepteData(strSetData, 44);

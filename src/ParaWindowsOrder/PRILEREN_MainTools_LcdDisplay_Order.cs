@@ -17,7 +17,7 @@ namespace PRILEREN.ParaWindowsOrder
             // tool's view and the device can differ until the follow-up query refreshes it.
             deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD.BackLight_Time = backLightTime;
             deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD.Menu_Time = menu_Time;
-            Byte[] strSetData = PublicFuntion_Common.StructToBytes(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD, (int)(System.Runtime.InteropServices.Marshal.SizeOf(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD)));
+            Byte[] strSetData = PublicFuntion_Common.StructToBytes(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD, System.Runtime.InteropServices.Marshal.SizeOf(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD));
             Syspara_Struct.PktCnt++;
             return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_LCD, addr, Syspara_Struct.PktCnt, select, strSetData), PRILEREN_Main_Order.Query_MonitorInfo1(addr));     //每次设置完后立即查询下，确保所有数据都发送，可以避免数据在发送过程中，值从设备端发送过来！
         }
@@ -28,7 +28,7 @@ namespace PRILEREN.ParaWindowsOrder
         {
             PRILEREN_DeviceFlow_UserControl deviceFlow = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[addr - 1]["PRILEREN_DeviceFlow"];
             deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD.BackLight_Time = backLightTime;
-            Byte[] strSetData = PublicFuntion_Common.StructToBytes(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD, (int)(System.Runtime.InteropServices.Marshal.SizeOf(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD)));
+            Byte[] strSetData = PublicFuntion_Common.StructToBytes(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD, System.Runtime.InteropServices.Marshal.SizeOf(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD));
             Syspara_Struct.PktCnt++;
             return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_LCD, addr, Syspara_Struct.PktCnt, select, strSetData), PRILEREN_Main_Order.Query_MonitorInfo1(addr));     //每次设置完后立即查询下，确保所有数据都发送，可以避免数据在发送过程中，值从设备端发送过来！
         }
@@ -39,7 +39,7 @@ namespace PRILEREN.ParaWindowsOrder
         {
             PRILEREN_DeviceFlow_UserControl deviceFlow = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[addr - 1]["PRILEREN_DeviceFlow"];
             deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD.Menu_Time = menu_Time;
-            Byte[] strSetData = PublicFuntion_Common.StructToBytes(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD, (int)(System.Runtime.InteropServices.Marshal.SizeOf(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD)));
+            Byte[] strSetData = PublicFuntion_Common.StructToBytes(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD, System.Runtime.InteropServices.Marshal.SizeOf(deviceFlow.deviceAllInfor.SystemInfo_Storage.LCD));
             Syspara_Struct.PktCnt++;
             return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_LCD, addr, Syspara_Struct.PktCnt, select, strSetData), PRILEREN_Main_Order.Query_MonitorInfo1(addr));     //每次设置完后立即查询下，确保所有数据都发送，可以避免数据在发送过程中，值从设备端发送过来！
         }

@@ -15,7 +15,7 @@ namespace PRILEREN.ParaWindowsOrder
             PRILEREN_DeviceFlow_UserControl deviceFlow = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[addr - 1]["PRILEREN_DeviceFlow"];
             deviceFlow.deviceAllInfor.SystemInfo_Storage.SmartPower.enable = enable;
             deviceFlow.deviceAllInfor.SystemInfo_Storage.SmartPower.delay_second = second;
-            Byte[] strSetData = PublicFuntion_Common.StructToBytes(deviceFlow.deviceAllInfor.SystemInfo_Storage.SmartPower, (int)(System.Runtime.InteropServices.Marshal.SizeOf(deviceFlow.deviceAllInfor.SystemInfo_Storage.SmartPower)));
+            Byte[] strSetData = PublicFuntion_Common.StructToBytes(deviceFlow.deviceAllInfor.SystemInfo_Storage.SmartPower, System.Runtime.InteropServices.Marshal.SizeOf(deviceFlow.deviceAllInfor.SystemInfo_Storage.SmartPower));
             Syspara_Struct.PktCnt++;
             return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_SMARTPOWER, addr, Syspara_Struct.PktCnt, select, strSetData), PRILEREN_Main_Order.Query_MonitorInfo1(addr));     //每次设置完后立即查询下，确保所有数据都发送，可以避免数据在发送过程中，值从设备端发送过来！
         }
