@@ -129,14 +129,14 @@ namespace PRILEREN.ParaWindows
                     {
                         case (int)LockType.Unlock:
                             sendPackNum++;
-                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_DeviceList_Order.Set_DeviceLock(this, (byte)(this.addr), PRILEREN_DeviceFlow_UserControl.select, (int)LockType.Unlock, anbi_pw));
+                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_DeviceList_Order.Set_DeviceLock(this, this.addr, PRILEREN_DeviceFlow_UserControl.select, (int)LockType.Unlock, anbi_pw));
 
                             PRILEREN_MainTools_LockDevice_Grid.Background = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString("#474747"));
                             break;
 
                         case (int)LockType.Lock:
                             sendPackNum++;
-                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_DeviceList_Order.Set_DeviceLock(this, (byte)(this.addr), PRILEREN_DeviceFlow_UserControl.select, (int)LockType.Lock, anbi_pw));
+                            PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_DeviceList_Order.Set_DeviceLock(this, this.addr, PRILEREN_DeviceFlow_UserControl.select, (int)LockType.Lock, anbi_pw));
 
                             PRILEREN_MainTools_LockDevice_Grid.Background = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString("#474747"));
                             break;

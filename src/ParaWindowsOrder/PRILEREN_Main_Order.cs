@@ -11,13 +11,13 @@ namespace PRILEREN.ParaWindowsOrder
         /// <returns></returns>
         public static PRILEREN.DLL_Common.Data_Return Query_SysInfo(byte addr)
         {
-            // PktCnt is incremented before each use, and the byte cast wraps it so replies can be
+            // PktCnt is incremented before each use, and as a byte it wraps, so replies can be
             // matched to this request.
             PRILEREN.DLL_Common.Syspara_Struct.PktCnt++;
             // The timeout unit is 10 ms, so 1000 gives a 10-second timeout; true makes a timeout
             // count as an error.
-            return new PRILEREN.DLL_Common.Data_Return((byte)addr,
-                (byte)PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 1000, true,   //1000 => 10 秒超时
+            return new PRILEREN.DLL_Common.Data_Return(addr,
+                PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 1000, true,   //1000 => 10 秒超时
                 PRILEREN.DLL_Common.RS485Heard_Struct.SendUnicasttData( //相应地址的上传命令
                 PRILEREN.DLL_Common.Syspara_Struct.O_APPMSG_QUERY_SYSINFO,
                 addr, PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 0, new byte[0]), null);
@@ -27,8 +27,8 @@ namespace PRILEREN.ParaWindowsOrder
             PRILEREN.DLL_Common.Syspara_Struct.PktCnt++;
             // This overload reports back through backData with a 600 (6 s) timeout and ignores
             // timeouts.
-            return new PRILEREN.DLL_Common.Data_Return(backData, (byte)addr,
-                (byte)PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 600, false,   //忽略接收超时错误
+            return new PRILEREN.DLL_Common.Data_Return(backData, addr,
+                PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 600, false,   //忽略接收超时错误
                 PRILEREN.DLL_Common.RS485Heard_Struct.SendUnicasttData( //相应地址的上传命令
                 PRILEREN.DLL_Common.Syspara_Struct.O_APPMSG_QUERY_SYSINFO,
                 addr, PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 0, new byte[0]), null);
@@ -41,8 +41,8 @@ namespace PRILEREN.ParaWindowsOrder
         public static PRILEREN.DLL_Common.Data_Return Query_UpgradeSysInfo(byte addr)
         {
             PRILEREN.DLL_Common.Syspara_Struct.PktCnt++;
-            return new PRILEREN.DLL_Common.Data_Return((byte)addr,
-                (byte)PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 1000, true,
+            return new PRILEREN.DLL_Common.Data_Return(addr,
+                PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 1000, true,
                 PRILEREN.DLL_Common.RS485Heard_Struct.SendUnicasttData(
                 PRILEREN.DLL_Common.Syspara_Struct.O_APPMSG_UPGRADE_SYSINFO,
                 addr, PRILEREN.DLL_Common.Syspara_Struct.PktCnt, 0, new byte[0]), null);
@@ -56,7 +56,7 @@ namespace PRILEREN.ParaWindowsOrder
         {
             // Monitor polls do not increment PktCnt and always send 0 as the sequence number, with
             // a short 20 (200 ms) timeout and no error on timeout.
-            return new PRILEREN.DLL_Common.Data_Return((byte)addr, 0, 20, false,   //1000 => 10 秒超时
+            return new PRILEREN.DLL_Common.Data_Return(addr, 0, 20, false,   //1000 => 10 秒超时
                 PRILEREN.DLL_Common.RS485Heard_Struct.SendUnicasttData( //相应地址的上传命令
                 PRILEREN.DLL_Common.Syspara_Struct.O_APPMSG_QUERY_Type,
                 addr, 0, 0, new byte[0]), null);
