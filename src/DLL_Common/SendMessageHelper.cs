@@ -12,7 +12,7 @@ namespace PRILEREN.DLL_Common
    /// </summary>
    public class SendMessageHelper
    {
-      public static bool ceshi = true;
+      public static bool isPolling = true;
       public static bool forStop = true;
       public static bool isDemo = false;
       //任务队列
@@ -76,7 +76,7 @@ namespace PRILEREN.DLL_Common
                   }
                   Thread.Sleep(20);
                }
-               else if (ceshi)
+               else if (isPolling)
                {
                   if (PRILEREN_Main_Window.dtDevicesList.Rows[i]["Collapsed"].Equals("Visible") && PRILEREN_Main_Window.dtDevicesList.Rows[i]["IsOnline"].Equals(true))
                   {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.IO;
-using System.Windows;
 using PRILEREN.DLL_Common;
 using PRILEREN.ParaWindowsOrder;
 using PRILEREN.ParaUserControl;
@@ -191,8 +190,8 @@ namespace PRILEREN.ParaWindows
                     IsOutTime = false;
                     MessageBox.Show("Update firmware timeout!");
 
-                    // Resumes the sending that Button_Click paused by clearing ceshi.
-                    SendMessageHelper.ceshi = true;//恢复发送线程
+                    // Resumes the sending that Button_Click paused by clearing isPolling.
+                    SendMessageHelper.isPolling = true;//恢复发送线程
                 }
             }
 
@@ -206,11 +205,11 @@ namespace PRILEREN.ParaWindows
                 // Same name parsing as the file picker, applied to the full path:
                 // "firmware_V123.bin" gives 123.
                 string fileVersion = localFilePath.Substring(localFilePath.IndexOf("firmware_V") + 10, localFilePath.IndexOf(".bin") - localFilePath.IndexOf("firmware_V") - 10);//名字
-                int value = System.Convert.ToInt32(fileVersion);
+                int newVersion = System.Convert.ToInt32(fileVersion);
                 // "V1.2.3" becomes 123. Equal numbers pass, so the same version may be installed
                 // again.
-                int value1 = System.Convert.ToInt32(PRILEREN_Tools_UpdateFirmware_CurrentVersion.Text.ToString().Replace("V", "").Replace(".", ""));
-                if (value >= value1)
+                int currentVersion = System.Convert.ToInt32(PRILEREN_Tools_UpdateFirmware_CurrentVersion.Text.ToString().Replace("V", "").Replace(".", ""));
+                if (newVersion >= currentVersion)
                 {
 
 
@@ -218,7 +217,7 @@ namespace PRILEREN.ParaWindows
                     {
                         // The overlay blocks the form until Backfun or the timeout hides it.
                         this.PRILEREN_MainTools_UpdateFirmware_GridOcclusion.Visibility = Visibility.Visible;//显示遮挡
-                        SendMessageHelper.ceshi = false;//加入发送队列自动停止搜索 
+                        SendMessageHelper.isPolling = false;//加入发送队列自动停止搜索 
                         // This window implements BackPress, whose Backfun takes the device's
                         // reply. SelectedValue is the boxed address byte added in AddOneDevice.
                         PRILEREN_Main_Window.sendFun.EnqueueTask(PRILEREN_MainTools_CopyAndPasteDevicePresetPar_Order.Set_Updata(this, Convert.ToByte(PRILEREN_Tools_UpdateFirmware_DeviceID.SelectedValue), PRILEREN_DeviceFlow_UserControl.select, byData));//发送命令
@@ -256,7 +255,7 @@ namespace PRILEREN.ParaWindows
                 // Controls are set directly here, so this callback must run on the UI thread.
                 this.PRILEREN_MainTools_UpdateFirmware_GridOcclusion.Visibility = Visibility.Hidden;//恢复
                 MessageBox.Show("Upgrade firmware success!");
-                SendMessageHelper.ceshi = true;//恢复发送线程
+                SendMessageHelper.isPolling = true;//恢复发送线程
             }
             else
             {
@@ -265,7 +264,7 @@ namespace PRILEREN.ParaWindows
                 _worker.Abort();//终止超时线程
                 this.PRILEREN_MainTools_UpdateFirmware_GridOcclusion.Visibility = Visibility.Hidden;//恢复
                 MessageBox.Show("Upgrade firmware failed!");
-                SendMessageHelper.ceshi = true;//恢复发送线程
+                SendMessageHelper.isPolling = true;//恢复发送线程
             }
         }
 
