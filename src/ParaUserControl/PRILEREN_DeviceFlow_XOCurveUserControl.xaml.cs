@@ -376,7 +376,7 @@ namespace PRILEREN.ParaUserControl
 				}
 				return;
 			}
-			if (!(type == "LP"))
+			if (type != "LP")
 			{
 				return;
 			}

@@ -30,8 +30,7 @@ namespace PRILEREN.ParaUserControl
             {
                 Grid Par01 = (Grid)this.Parent;
                 Grid Par02 = (Grid)Par01.Parent;
-                PRILEREN_DeviceFlow_XoverInterface_Window Par03 = (PRILEREN_DeviceFlow_XoverInterface_Window)Par02.Parent;
-                return Par03;
+                return (PRILEREN_DeviceFlow_XoverInterface_Window)Par02.Parent;
             }
         }
 
