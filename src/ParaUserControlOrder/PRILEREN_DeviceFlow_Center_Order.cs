@@ -77,9 +77,9 @@ namespace PRILEREN.ParaUserControlOrder
             byte[] _config_byte = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig, Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.SystemInfo_Storage.SoundParaConfig));
 
             Syspara_Struct.PktCnt++;
-            byte[] callBackByte2 = RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_SOUNDPARACONFIG, addr, Syspara_Struct.PktCnt, select, _config_byte);
+            byte[] frame = RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_SOUNDPARACONFIG, addr, Syspara_Struct.PktCnt, select, _config_byte);
             //Device query
-            return new Data_Return(backData,addr, Syspara_Struct.PktCnt, 20, false, callBackByte2, PRILEREN_Main_Order.Query_MonitorInfo1(addr));
+            return new Data_Return(backData,addr, Syspara_Struct.PktCnt, 20, false, frame, PRILEREN_Main_Order.Query_MonitorInfo1(addr));
         }
 
 

@@ -53,15 +53,15 @@ namespace PRILEREN.ParaUserControlOrder
                 _addrPkt.Y = 0;
                 _addrPkt.Z = 0;
                 byte[] _addr_byte = PublicFuntion_Common.StructToBytes(_addrPkt, Marshal.SizeOf(_addrPkt));
-                byte[] _eqType_byte = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_gain[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_gain[chNum]));
+                byte[] _gain_byte = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_gain[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_gain[chNum]));
 
                 Syspara_Struct.PktCnt++;
                 // The packet body is the address header followed by the gain record, so that order
                 // must match what the device expects.
-                byte[] callBackByte2 = RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(_addr_byte, _eqType_byte));
+                byte[] frame = RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(_addr_byte, _gain_byte));
 
                 //Device query
-                return new Data_Return(backData,addr, Syspara_Struct.PktCnt, 20, false, callBackByte2, PRILEREN_Main_Order.Query_MonitorInfo1(addr));
+                return new Data_Return(backData,addr, Syspara_Struct.PktCnt, 20, false, frame, PRILEREN_Main_Order.Query_MonitorInfo1(addr));
                 
             }
 
