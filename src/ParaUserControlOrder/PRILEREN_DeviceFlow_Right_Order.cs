@@ -41,32 +41,32 @@ namespace PRILEREN.ParaUserControlOrder
                     {
                         // The PRILEREN_DeviceFlow column must hold the device's user control,
                         // otherwise this cast throws.
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
                         // Only channels 0 to 3 are stored. Any other chNum leaves the local copies
                         // unchanged.
                         switch (chNum)
                         {
                             case 0:
                                 {
-                                    device1.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.input_LingMinDu.ch1 = input_LingMinDu;
+                                    tempDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.input_LingMinDu.ch1 = input_LingMinDu;
 
                                     break;
                                 }
                             case 1:
                                 {
-                                    device1.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.input_LingMinDu.ch2 = input_LingMinDu;
+                                    tempDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.input_LingMinDu.ch2 = input_LingMinDu;
 
                                     break;
                                 }
                             case 2:
                                 {
-                                    device1.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.input_LingMinDu.ch3 = input_LingMinDu;
+                                    tempDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.input_LingMinDu.ch3 = input_LingMinDu;
 
                                     break;
                                 }
                             case 3:
                                 {
-                                    device1.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.input_LingMinDu.ch4 = input_LingMinDu;
+                                    tempDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.input_LingMinDu.ch4 = input_LingMinDu;
 
                                     break;
                                 }
@@ -136,11 +136,11 @@ namespace PRILEREN.ParaUserControlOrder
                 {
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
                         // Array indexing throws for a chNum outside mixrouter, before anything is
                         // sent.
                         data.mixrouter_Out_In = (Type_ADAU_Gain[])data.mixrouter_Out_In.Clone();
-                        device1.deviceAllInfor.DSPParameter.mixrouter[chNum] = data;
+                        tempDevice.deviceAllInfor.DSPParameter.mixrouter[chNum] = data;
                     }
                 }
             }
@@ -183,8 +183,8 @@ namespace PRILEREN.ParaUserControlOrder
                 {
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        device1.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum] = data;
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum] = data;
                     }
                 }
             }
@@ -220,8 +220,8 @@ namespace PRILEREN.ParaUserControlOrder
                 {
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        device1.deviceAllInfor.DSPParameter.output_dynamicbassboost_bypass[chNum] = data;
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_dynamicbassboost_bypass[chNum] = data;
                     }
                 }
             }
@@ -258,8 +258,8 @@ namespace PRILEREN.ParaUserControlOrder
                 {
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        device1.deviceAllInfor.DSPParameter.output_hpf[chNum] = data;
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_hpf[chNum] = data;
                     }
                 }
             }
@@ -294,17 +294,17 @@ namespace PRILEREN.ParaUserControlOrder
                 {
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
 
                         // The crossover bypass is kept in two places: the stored sound config and
                         // the Bypass fields of the DSP filter copies. Both are set so they stay in
                         // step.
-                        device1.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_XOBypass.XOBypass[chNum] = data;
+                        tempDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_XOBypass.XOBypass[chNum] = data;
 
                         // Only Bypass is changed here. The rest of the filter settings in
                         // output_hpf and output_lpf stay as they were.
-                        device1.deviceAllInfor.DSPParameter.output_hpf[chNum].Bypass = (byte)data.HPF_Bypass;
-                        device1.deviceAllInfor.DSPParameter.output_lpf[chNum].Bypass = (byte)data.LPF_Bypass;
+                        tempDevice.deviceAllInfor.DSPParameter.output_hpf[chNum].Bypass = (byte)data.HPF_Bypass;
+                        tempDevice.deviceAllInfor.DSPParameter.output_lpf[chNum].Bypass = (byte)data.LPF_Bypass;
                     }
                 }
             }
@@ -341,8 +341,8 @@ namespace PRILEREN.ParaUserControlOrder
                 {
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        device1.deviceAllInfor.DSPParameter.output_lpf[chNum] = data;
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_lpf[chNum] = data;
                     }
                 }
             }
@@ -379,9 +379,9 @@ namespace PRILEREN.ParaUserControlOrder
                 {
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
                         data.oneEQ = (Type_ADAU_EQ[])data.oneEQ.Clone();
-                        device1.deviceAllInfor.DSPParameter.output_eq[chNum] = data;
+                        tempDevice.deviceAllInfor.DSPParameter.output_eq[chNum] = data;
                     }
                 }
             }
@@ -419,17 +419,17 @@ namespace PRILEREN.ParaUserControlOrder
                 {
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
                         // Each channel has 10 EQ bands. Band j takes bit j+1 of data.All, and bit
                         // 0 is not used for any band. For example, All = 0x06 sets Bypass to 1 on
                         // bands 0 and 1.
                         for (int j = 0; j < 10; j++)
                         {
-                            device1.deviceAllInfor.DSPParameter.output_eq[chNum].oneEQ[j].Bypass = (ushort)((data.All >> (j + 1)) & 0x01);
+                            tempDevice.deviceAllInfor.DSPParameter.output_eq[chNum].oneEQ[j].Bypass = (ushort)((data.All >> (j + 1)) & 0x01);
                         }
                         // The packed bypass word is also kept in the stored sound config, which is
                         // the part sent to the unit.
-                        device1.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_EQBypass.EQBypass[chNum] = data;
+                        tempDevice.deviceAllInfor.SystemInfo_Storage.SoundParaConfig.Ch_EQBypass.EQBypass[chNum] = data;
                     }
                 }
             }
@@ -468,8 +468,8 @@ namespace PRILEREN.ParaUserControlOrder
                 {
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        device1.deviceAllInfor.DSPParameter.output_delay[chNum] = data;
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_delay[chNum] = data;
                     }
                 }
             }
@@ -507,8 +507,8 @@ namespace PRILEREN.ParaUserControlOrder
                 {
                     if (((PRILEREN_DeviceFlow_UserControl.select >> i) & 0x01) == 1)//已经选择第几台设备
                     {
-                        PRILEREN_DeviceFlow_UserControl device1 = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
-                        device1.deviceAllInfor.DSPParameter.output_limiter[chNum] = data;
+                        PRILEREN_DeviceFlow_UserControl tempDevice = (PRILEREN_DeviceFlow_UserControl)PRILEREN_Main_Window.dtDevicesList.Rows[i]["PRILEREN_DeviceFlow"];
+                        tempDevice.deviceAllInfor.DSPParameter.output_limiter[chNum] = data;
                     }
                 }
             }

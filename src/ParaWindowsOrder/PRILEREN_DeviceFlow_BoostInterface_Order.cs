@@ -54,11 +54,11 @@ namespace PRILEREN.ParaWindowsOrder
             cmdPacket.Z = 0;
             // The packet header comes first in the payload, then the channel struct. The receiver
             // depends on this order.
-            byte[] info1 = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
 
             // The field order and layout of the struct define the bytes on the wire. Reordering
             // its fields changes what the device reads.
-            byte[] info2 = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
+            byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
 
             // The shared packet counter is raised before the send so that the same number goes
             // into both the frame and the Data_Return used to match the reply. It is static and
@@ -67,7 +67,7 @@ namespace PRILEREN.ParaWindowsOrder
             // The send always uses the caller's addr and select, even though the local model
             // update above keyed on oneDeviceFlow.addr. The 20 and false are passed through to
             // Data_Return unchanged.
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(info1, info2)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(cmdFlag, cmdData)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
         }
         /// <summary>   设置输出动态低音增强高阈值(0--设备端数据组包) </summary>
         /// <param name="backData">         The back data. </param>
@@ -99,12 +99,12 @@ namespace PRILEREN.ParaWindowsOrder
             cmdPacket.X = (ushort)(35 + chNum);
             cmdPacket.Y = 0;
             cmdPacket.Z = 0;
-            byte[] info1 = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
 
-            byte[] info2 = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
+            byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
 
             Syspara_Struct.PktCnt++;
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(info1, info2)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(cmdFlag, cmdData)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
         }
         /// <summary>   设置输出动态低音增强时间常数(0--设备端数据组包) </summary>
         /// <param name="backData">         The back data. </param>
@@ -136,12 +136,12 @@ namespace PRILEREN.ParaWindowsOrder
             cmdPacket.X = (ushort)(35 + chNum);
             cmdPacket.Y = 0;
             cmdPacket.Z = 0;
-            byte[] info1 = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
 
-            byte[] info2 = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
+            byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
 
             Syspara_Struct.PktCnt++;
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(info1, info2)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(cmdFlag, cmdData)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
         }
         /// <summary>   设置输出动态低音增强压缩比(0--设备端数据组包) </summary>
         /// <param name="backData">         The back data. </param>
@@ -170,12 +170,12 @@ namespace PRILEREN.ParaWindowsOrder
             cmdPacket.X = (ushort)(35 + chNum);
             cmdPacket.Y = 0;
             cmdPacket.Z = 0;
-            byte[] info1 = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
 
-            byte[] info2 = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
+            byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
 
             Syspara_Struct.PktCnt++;
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(info1, info2)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(cmdFlag, cmdData)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
         }
         /// <summary>   设置输出动态低音增强低阈值(0--设备端数据组包) </summary>
         /// <param name="backData">         The back data. </param>
@@ -205,12 +205,12 @@ namespace PRILEREN.ParaWindowsOrder
             cmdPacket.X = (ushort)(35 + chNum);
             cmdPacket.Y = 0;
             cmdPacket.Z = 0;
-            byte[] info1 = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
 
-            byte[] info2 = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
+            byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
 
             Syspara_Struct.PktCnt++;
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(info1, info2)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(cmdFlag, cmdData)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
         }
         /// <summary>   设置输出动态低音增强提升量(0--设备端数据组包) </summary>
         /// <param name="backData">         The back data. </param>
@@ -240,12 +240,12 @@ namespace PRILEREN.ParaWindowsOrder
             cmdPacket.X = (ushort)(35 + chNum);
             cmdPacket.Y = 0;
             cmdPacket.Z = 0;
-            byte[] info1 = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
 
-            byte[] info2 = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
+            byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
 
             Syspara_Struct.PktCnt++;
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(info1, info2)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(cmdFlag, cmdData)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
         }
 
         /// <summary>   设置输出动态低音增强低音频率(0--设备端数据组包) </summary>
@@ -275,12 +275,12 @@ namespace PRILEREN.ParaWindowsOrder
             cmdPacket.X = (ushort)(35 + chNum);
             cmdPacket.Y = 0;
             cmdPacket.Z = 0;
-            byte[] info1 = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
 
-            byte[] info2 = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
+            byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost[chNum]));
 
             Syspara_Struct.PktCnt++;
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(info1, info2)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(cmdFlag, cmdData)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
         }
         /// <summary>   设置输出动态低音增强旁路(0--设备端数据组包) </summary>
         /// <param name="backData">         The back data. </param>
@@ -312,12 +312,12 @@ namespace PRILEREN.ParaWindowsOrder
             cmdPacket.X = (ushort)(39 + chNum);
             cmdPacket.Y = 0;
             cmdPacket.Z = 0;
-            byte[] info1 = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
 
-            byte[] info2 = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost_bypass[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost_bypass[chNum]));
+            byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost_bypass[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_dynamicbassboost_bypass[chNum]));
 
             Syspara_Struct.PktCnt++;
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(info1, info2)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(cmdFlag, cmdData)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));//设备地址，序列号，设备类型
         }
 
         

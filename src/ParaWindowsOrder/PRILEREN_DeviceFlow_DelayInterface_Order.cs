@@ -31,14 +31,14 @@ namespace PRILEREN.ParaWindowsOrder
             cmdPacket.X = (ushort)(59 + chNum);
             cmdPacket.Y = 0;
             cmdPacket.Z = 0;
-            byte[] info1 = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
 
             // The struct is serialised from the list row, which is the same object updated just
             // above.
-            byte[] info2 = PublicFuntion_Common.StructToBytes(record.deviceAllInfor.DSPParameter.output_delay[chNum], Marshal.SizeOf(record.deviceAllInfor.DSPParameter.output_delay[chNum]));
+            byte[] cmdData = PublicFuntion_Common.StructToBytes(record.deviceAllInfor.DSPParameter.output_delay[chNum], Marshal.SizeOf(record.deviceAllInfor.DSPParameter.output_delay[chNum]));
 
             Syspara_Struct.PktCnt++;
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(info1, info2)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(cmdFlag, cmdData)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));
             //设备地址，序列号，设备类型
         }
         /// <summary>   通道delay类型(0--设备端数据组包) </summary>
@@ -70,12 +70,12 @@ namespace PRILEREN.ParaWindowsOrder
             cmdPacket.X = (ushort)(59 + chNum);
             cmdPacket.Y = 0;
             cmdPacket.Z = 0;
-            byte[] info1 = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, Marshal.SizeOf(cmdPacket));
 
-            byte[] info2 = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_delay[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_delay[chNum]));
+            byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_delay[chNum], Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_delay[chNum]));
 
             Syspara_Struct.PktCnt++;
-            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(info1, info2)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));
+            return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr, Syspara_Struct.PktCnt, select, PublicFuntion_Common.MergerByteArray(cmdFlag, cmdData)), PRILEREN_Main_Order.Query_MonitorInfo1(addr));
             //设备地址，序列号，设备类型
         }
     }

@@ -45,16 +45,16 @@ namespace PRILEREN.ParaWindowsOrder
             // from its copy only.
             oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum].Order_Pre_Order = preOrder;
             // cmd flag
-            DLL_DspFlow.Type_CMDPacket typee = new DLL_DspFlow.Type_CMDPacket();
+            DLL_DspFlow.Type_CMDPacket cmdPacket = new DLL_DspFlow.Type_CMDPacket();
             // HPF command ids start at 43 and go one per channel. For example, chNum 2 gives X =
             // 45. The LPF setters start at 47, so four HPF channels fit before the LPF range
             // begins.
-            typee.X = (ushort)(43 + chNum);
-            typee.Y = 0;
-            typee.Z = 0;
+            cmdPacket.X = (ushort)(43 + chNum);
+            cmdPacket.Y = 0;
+            cmdPacket.Z = 0;
             // The packet is the Type_CMDPacket header followed by the raw filter struct. Both are
             // marshalled at their unmanaged size, so the struct layouts fix the wire format.
-            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(typee, System.Runtime.InteropServices.Marshal.SizeOf(typee));
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, System.Runtime.InteropServices.Marshal.SizeOf(cmdPacket));
             // Every field of oneDeviceFlow's record goes out, so values that differ on other
             // selected units are overwritten by this unit's values.
             byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum], System.Runtime.InteropServices.Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum]));
@@ -96,13 +96,13 @@ namespace PRILEREN.ParaWindowsOrder
             }
             oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum].Type_Method = typeMethod;
             // cmd flag
-            DLL_DspFlow.Type_CMDPacket typee = new DLL_DspFlow.Type_CMDPacket();
+            DLL_DspFlow.Type_CMDPacket cmdPacket = new DLL_DspFlow.Type_CMDPacket();
             // The command id is the same as for the other HPF setters, because the device receives
             // the whole HPF record and not a per-field command.
-            typee.X = (ushort)(43 + chNum);
-            typee.Y = 0;
-            typee.Z = 0;
-            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(typee, System.Runtime.InteropServices.Marshal.SizeOf(typee));
+            cmdPacket.X = (ushort)(43 + chNum);
+            cmdPacket.Y = 0;
+            cmdPacket.Z = 0;
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, System.Runtime.InteropServices.Marshal.SizeOf(cmdPacket));
             byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum], System.Runtime.InteropServices.Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum]));
 
 
@@ -136,12 +136,12 @@ namespace PRILEREN.ParaWindowsOrder
             }
             oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum].Fre = fre;
             // cmd flag
-            DLL_DspFlow.Type_CMDPacket typee = new DLL_DspFlow.Type_CMDPacket();
+            DLL_DspFlow.Type_CMDPacket cmdPacket = new DLL_DspFlow.Type_CMDPacket();
             // The same HPF id of 43 + chNum is used, because the full record carries the new Fre.
-            typee.X = (ushort)(43 + chNum);
-            typee.Y = 0;
-            typee.Z = 0;
-            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(typee, System.Runtime.InteropServices.Marshal.SizeOf(typee));
+            cmdPacket.X = (ushort)(43 + chNum);
+            cmdPacket.Y = 0;
+            cmdPacket.Z = 0;
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, System.Runtime.InteropServices.Marshal.SizeOf(cmdPacket));
             byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum], System.Runtime.InteropServices.Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum]));
 
 
@@ -237,11 +237,11 @@ namespace PRILEREN.ParaWindowsOrder
             // not touched, so the two copies can disagree after a reset.
             oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum].Q = 7;
             // cmd flag
-            DLL_DspFlow.Type_CMDPacket typee = new DLL_DspFlow.Type_CMDPacket();
-            typee.X = (ushort)(43 + chNum);
-            typee.Y = 0;
-            typee.Z = 0;
-            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(typee, System.Runtime.InteropServices.Marshal.SizeOf(typee));
+            DLL_DspFlow.Type_CMDPacket cmdPacket = new DLL_DspFlow.Type_CMDPacket();
+            cmdPacket.X = (ushort)(43 + chNum);
+            cmdPacket.Y = 0;
+            cmdPacket.Z = 0;
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, System.Runtime.InteropServices.Marshal.SizeOf(cmdPacket));
             byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum], System.Runtime.InteropServices.Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_hpf[chNum]));
 
             Syspara_Struct.PktCnt++;
@@ -275,12 +275,12 @@ namespace PRILEREN.ParaWindowsOrder
             }
             oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum].Order_Pre_Order = preOrder;
             // cmd flag
-            DLL_DspFlow.Type_CMDPacket typee = new DLL_DspFlow.Type_CMDPacket();
+            DLL_DspFlow.Type_CMDPacket cmdPacket = new DLL_DspFlow.Type_CMDPacket();
             // LPF command ids start at 47. For example, chNum 0 gives 47 and chNum 3 gives 50.
-            typee.X = (ushort)(47 + chNum);
-            typee.Y = 0;
-            typee.Z = 0;
-            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(typee, System.Runtime.InteropServices.Marshal.SizeOf(typee));
+            cmdPacket.X = (ushort)(47 + chNum);
+            cmdPacket.Y = 0;
+            cmdPacket.Z = 0;
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, System.Runtime.InteropServices.Marshal.SizeOf(cmdPacket));
             byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum], System.Runtime.InteropServices.Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum]));
 
 
@@ -314,12 +314,12 @@ namespace PRILEREN.ParaWindowsOrder
             }
             oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum].Type_Method = typeMethod;
             // cmd flag
-            DLL_DspFlow.Type_CMDPacket typee = new DLL_DspFlow.Type_CMDPacket();
+            DLL_DspFlow.Type_CMDPacket cmdPacket = new DLL_DspFlow.Type_CMDPacket();
             // The LPF id is shared with the other LPF setters, because the full record is sent.
-            typee.X = (ushort)(47 + chNum);
-            typee.Y = 0;
-            typee.Z = 0;
-            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(typee, System.Runtime.InteropServices.Marshal.SizeOf(typee));
+            cmdPacket.X = (ushort)(47 + chNum);
+            cmdPacket.Y = 0;
+            cmdPacket.Z = 0;
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, System.Runtime.InteropServices.Marshal.SizeOf(cmdPacket));
             byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum], System.Runtime.InteropServices.Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum]));
 
 
@@ -353,12 +353,12 @@ namespace PRILEREN.ParaWindowsOrder
             }
             oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum].Fre = fre;
             // cmd flag
-            DLL_DspFlow.Type_CMDPacket typee = new DLL_DspFlow.Type_CMDPacket();
+            DLL_DspFlow.Type_CMDPacket cmdPacket = new DLL_DspFlow.Type_CMDPacket();
             // The same LPF id of 47 + chNum is used, because the full record carries the new Fre.
-            typee.X = (ushort)(47 + chNum);
-            typee.Y = 0;
-            typee.Z = 0;
-            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(typee, System.Runtime.InteropServices.Marshal.SizeOf(typee));
+            cmdPacket.X = (ushort)(47 + chNum);
+            cmdPacket.Y = 0;
+            cmdPacket.Z = 0;
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, System.Runtime.InteropServices.Marshal.SizeOf(cmdPacket));
             byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum], System.Runtime.InteropServices.Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum]));
 
 
@@ -449,11 +449,11 @@ namespace PRILEREN.ParaWindowsOrder
             oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum].Fre = 8000;
             oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum].Q = 7;
             // cmd flag
-            DLL_DspFlow.Type_CMDPacket typee = new DLL_DspFlow.Type_CMDPacket();
-            typee.X = (ushort)(47 + chNum);
-            typee.Y = 0;
-            typee.Z = 0;
-            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(typee, System.Runtime.InteropServices.Marshal.SizeOf(typee));
+            DLL_DspFlow.Type_CMDPacket cmdPacket = new DLL_DspFlow.Type_CMDPacket();
+            cmdPacket.X = (ushort)(47 + chNum);
+            cmdPacket.Y = 0;
+            cmdPacket.Z = 0;
+            byte[] cmdFlag = PublicFuntion_Common.StructToBytes(cmdPacket, System.Runtime.InteropServices.Marshal.SizeOf(cmdPacket));
             byte[] cmdData = PublicFuntion_Common.StructToBytes(oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum], System.Runtime.InteropServices.Marshal.SizeOf(oneDeviceFlow.deviceAllInfor.DSPParameter.output_lpf[chNum]));
             Syspara_Struct.PktCnt++;
             return new Data_Return(backData, addr, Syspara_Struct.PktCnt, 20, false, RS485Heard_Struct.SendUnicasttData(Syspara_Struct.O_APPMSG_AUDIO_PARA, addr,
